@@ -1,0 +1,9 @@
+namespace MyZalsatoGame
+{
+    public enum AnimationType
+    {
+        Idle,
+        Swing,
+        EndSwing
+    }
+}

@@ -1,0 +1,9 @@
+namespace MyZalsatoGame
+{
+    public enum GolfBallState
+    {
+        READY,
+        MOVING,
+        STOPPED
+    }
+}

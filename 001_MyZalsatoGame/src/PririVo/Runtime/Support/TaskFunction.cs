@@ -1,0 +1,4 @@
+namespace PririVo.Runtime.Support
+{
+    public delegate void TaskFunction();
+}
