@@ -68,7 +68,7 @@ namespace Zalsato.Xna.Framework
 		/// <param name="result">When the method completes, contains the vector representing the retrieved axis.</param>
 		/// <seealso cref="GetAxis(Matrix,MatrixAxis)"/>
 		/// <seealso cref="SetAxis"/>
-		public static void GetAxis(ref Matrix matrix, MatrixAxis axis, out Vector3 result)
+		public static void GetAxis(ref this Matrix matrix, MatrixAxis axis, out Vector3 result)
 		{
 			result = Vector3.Zero;
 

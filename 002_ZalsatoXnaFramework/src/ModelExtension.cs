@@ -46,25 +46,26 @@ namespace Zalsato.Xna.Framework
                     Vector3[] meshPositions = new Vector3[part.NumVertices];
                     // Reads only the first Vector3 of each vertex, using the stride to step. This
                     // assumes position is the first element of the vertex layout.
-                    mesh.VertexBuffer.GetData(
-                        part.StreamOffset + (part.BaseVertex * part.VertexStride),
+                    int vertexStride = part.VertexBuffer.VertexDeclaration.VertexStride;
+                    part.VertexBuffer.GetData(
+                        part.VertexOffset * vertexStride,
                         meshPositions,
                         0,
                         part.NumVertices,
-                        part.VertexStride);
+                        vertexStride);
                     // Bakes the bone transform into the positions, so the output is in world
                     // space.
                     Vector3.Transform(meshPositions, ref meshTransform, meshPositions);
                     positions.AddRange(meshPositions);
 
-                    switch (mesh.IndexBuffer.IndexElementSize)
+                    switch (part.IndexBuffer.IndexElementSize)
                     {
                         case IndexElementSize.SixteenBits:
                         {
                             ushort[] meshIndices = new ushort[part.PrimitiveCount * 3];
                             // StartIndex counts indices, so it is multiplied by the element size
                             // (2 bytes here) to get a byte offset.
-                            mesh.IndexBuffer.GetData(part.StartIndex * 2, meshIndices, 0, part.PrimitiveCount * 3);
+                            part.IndexBuffer.GetData(part.StartIndex * 2, meshIndices, 0, part.PrimitiveCount * 3);
 
                             for (int k = 0; k < part.PrimitiveCount; k++)
                             {
@@ -96,7 +97,7 @@ namespace Zalsato.Xna.Framework
                         {
                             int[] meshIndices = new int[part.PrimitiveCount * 3];
                             // Same as the 16-bit case, with a 4-byte index stride.
-                            mesh.IndexBuffer.GetData(part.StartIndex * 4, meshIndices, 0, part.PrimitiveCount * 3);
+                            part.IndexBuffer.GetData(part.StartIndex * 4, meshIndices, 0, part.PrimitiveCount * 3);
 
                             for (int k = 0; k < part.PrimitiveCount; k++)
                             {

@@ -96,10 +96,10 @@ namespace Zalsato.Xna.Framework.GameState
         {
             // The services are null until Initialize runs, and stay null for any service that is
             // not registered.
-            this.gameStateService = this.Game.GetService<IGameStateService>();
-            this.inputService = Game.GetService<Input.IInputService>();
-            this.audioService = Game.GetService<Audio.IAudioService>();
-            this.screenSpaceService = Game.GetService<UI.IScreenSpaceService>();
+            this.gameStateService = this.Game.GetService<IGameStateService>(false);
+            this.inputService = Game.GetService<Input.IInputService>(false);
+            this.audioService = Game.GetService<Audio.IAudioService>(false);
+            this.screenSpaceService = Game.GetService<UI.IScreenSpaceService>(false);
             base.Initialize();
         }
         #endregion

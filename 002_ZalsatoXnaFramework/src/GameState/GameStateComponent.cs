@@ -172,7 +172,7 @@ namespace Zalsato.Xna.Framework.GameState
                 this.activeScreen = this.currentScreen;
                 // Entered with a zero game time and a null previous screen, since no frame has run
                 // yet.
-                this.currentScreen.Enter(new GameTime(TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero, TimeSpan.Zero), ref screen);
+                this.currentScreen.Enter(new GameTime(TimeSpan.Zero, TimeSpan.Zero), ref screen);
             }
 
             base.Initialize();

@@ -165,11 +165,15 @@ namespace Zalsato.Xna.Framework.Input
         #region Drawing Methods
         public override void Draw(GameTime gameTime)
         {
-            // SaveState restores device state after End, so drawing the cursor does not disturb
-            // other components' rendering.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            // The 3D states are put back after End, so drawing the cursor does not disturb other
+            // components' rendering.
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(texture, position, null, Color.White, 0.0f, origin, 1.0f, SpriteEffects.None, 0.0f);
             spriteBatch.End();
+            GraphicsDevice.BlendState = BlendState.Opaque;
+            GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+            GraphicsDevice.RasterizerState = RasterizerState.CullCounterClockwise;
+            GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 
             base.Draw(gameTime);
         }

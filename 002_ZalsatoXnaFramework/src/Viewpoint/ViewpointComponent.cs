@@ -25,7 +25,7 @@ namespace Zalsato.Xna.Framework.Viewpoint
 		readonly List<IGameComponent> notYetInitialized = new List<IGameComponent>();
 		CameraCollection cameras;
 		Camera activeCamera;
-		EventHandler cameraEnabledChangedEventHandler;
+		EventHandler<EventArgs> cameraEnabledChangedEventHandler;
 
 		#endregion
 

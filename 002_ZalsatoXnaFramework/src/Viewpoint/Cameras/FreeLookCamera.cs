@@ -44,15 +44,15 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
             // then be rebuilt below. Roll is carried over unchanged.
             MatrixExtension.Decompose(ref Orientation, out heading, out pitch, out roll);
 
-            if (InputService.IsGamePadButtonDown(PlayerIndex.One, Buttons.LeftShoulder))
+            if (InputService.IsGamePadButtonDown((int)PlayerIndex.One, Buttons.LeftShoulder))
             {
                 // Heading turns ten times faster than pitch for the same stick deflection.
-                heading -= (InputService.GetGamePadRightThumbStick(PlayerIndex.One).X) * elapsedTime * 10;
-                pitch -= (InputService.GetGamePadRightThumbStick(PlayerIndex.One).Y) * elapsedTime;
+                heading -= (InputService.GetGamePadRightThumbStick((int)PlayerIndex.One).X) * elapsedTime * 10;
+                pitch -= (InputService.GetGamePadRightThumbStick((int)PlayerIndex.One).Y) * elapsedTime;
             }
             Matrix.CreateFromYawPitchRoll(heading, pitch, roll, out Orientation);
 
-            bool shouldUseStick = InputService.IsGamePadButtonDown(PlayerIndex.One, Buttons.LeftShoulder);
+            bool shouldUseStick = InputService.IsGamePadButtonDown((int)PlayerIndex.One, Buttons.LeftShoulder);
 
             // 40 units per second. At 60 frames per second the elapsed time is about 0.0167 s, so
             // one frame moves about 0.67 units.
@@ -63,7 +63,7 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
             {
                 // The stick value is assigned first and keys add on top. Pressing W subtracts, so
                 // moving forward means going along the negative third row of Orientation.
-                forward = -InputService.GetGamePadLeftThumbStick(PlayerIndex.One).Y * moveSpeed;
+                forward = -InputService.GetGamePadLeftThumbStick((int)PlayerIndex.One).Y * moveSpeed;
             }
             if (inputService.IsKeyDown(Keys.W))
             {
@@ -76,7 +76,7 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
             float left = 0;
             if (shouldUseStick)
             {
-                left = InputService.GetGamePadLeftThumbStick(PlayerIndex.One).X * moveSpeed;
+                left = InputService.GetGamePadLeftThumbStick((int)PlayerIndex.One).X * moveSpeed;
             }
             if (inputService.IsKeyDown(Keys.A))
             {
@@ -92,7 +92,7 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
             {
                 // The right trigger raises and the left lowers. Both are scaled by the same 40 per
                 // second as moveSpeed.
-                up = (InputService.GetGamePadRightTrigger(PlayerIndex.One) - InputService.GetGamePadLeftTrigger(PlayerIndex.One)) * elapsedTime * 40;
+                up = (InputService.GetGamePadRightTrigger((int)PlayerIndex.One) - InputService.GetGamePadLeftTrigger((int)PlayerIndex.One)) * elapsedTime * 40;
             }
             if (inputService.IsKeyDown(Keys.X))
             {

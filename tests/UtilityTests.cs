@@ -1,0 +1,61 @@
+using System;
+using Microsoft.Xna.Framework;
+using Xunit;
+using Zalsato.Xna.Framework;
+
+namespace Tests
+{
+    public class UtilityTests
+    {
+        private static GameTime At(double milliseconds)
+        {
+            return new GameTime(TimeSpan.FromMilliseconds(milliseconds), TimeSpan.Zero);
+        }
+
+        [Fact]
+        public void TheRegulatorWaitsOnePeriodAfterEachChange()
+        {
+            UpdateRegulator regulator = new UpdateRegulator();
+            Assert.True(regulator.CanUpdate(At(0)));
+
+            regulator.UpdateFrequency = TimeSpan.FromMilliseconds(100);
+            Assert.False(regulator.CanUpdate(At(1000)));
+            Assert.False(regulator.CanUpdate(At(1050)));
+            Assert.True(regulator.CanUpdate(At(1111)));
+            Assert.False(regulator.CanUpdate(At(1150)));
+            Assert.True(regulator.CanUpdate(At(1222)));
+
+            regulator.UpdateFrequency = TimeSpan.FromMilliseconds(-1);
+            Assert.False(regulator.CanUpdate(At(5000)));
+        }
+
+        [Fact]
+        public void ThePriorityQueueHandsOutTheLowestKeyFirst()
+        {
+            PriorityQueue<int, string> queue = new PriorityQueue<int, string>();
+            queue.Enqueue(5, "five");
+            queue.Enqueue(1, "one");
+            queue.Enqueue(9, "nine");
+            queue.Enqueue(3, "three");
+
+            queue.Update(0, "nine");
+            queue.Update(7, "one");
+
+            Assert.Equal("nine", queue.Peek());
+            Assert.Equal(new[] { "nine", "three", "five", "one" }, new[] { queue.Dequeue(), queue.Dequeue(), queue.Dequeue(), queue.Dequeue() });
+            Assert.Equal(0, queue.Count);
+        }
+
+        [Fact]
+        public void SafeNormalizeChangesTheVariableAndLeavesZeroAlone()
+        {
+            Vector3 v = new Vector3(3, 0, 4);
+            v.SafeNormalize();
+            Assert.Equal(new Vector3(0.6f, 0, 0.8f), v);
+
+            Vector3 zero = Vector3.Zero;
+            Vector3Extension.SafeNormalize(ref zero);
+            Assert.Equal(Vector3.Zero, zero);
+        }
+    }
+}
