@@ -259,11 +259,10 @@ namespace Zalsato.Xna.Framework.Physics
         {
             // The vertices carry their own color, so lighting is turned off and vertex color is
             // turned on.
-            this.effect = new BasicEffect(this.GraphicsDevice, null);
+            this.effect = new BasicEffect(this.GraphicsDevice);
             this.effect.AmbientLightColor = Vector3.One;
             this.effect.LightingEnabled = false;
             this.effect.VertexColorEnabled = true;
-            this.vertexDeclaration = new VertexDeclaration(this.GraphicsDevice, VertexPositionColor.VertexElements);
             base.LoadContent();
         }
 
@@ -302,71 +301,76 @@ namespace Zalsato.Xna.Framework.Physics
         /// <param name="gameTime">Timing values.</param>
         public override void Update(AsyncGameTime gameTime)
         {
-            // The MaximumStepTime clamp is applied after Speed scaling, so it limits simulated
-            // time, not wall-clock time.
-            float elapsed = (float)(gameTime.ElapsedGameTime.TotalSeconds * this.Speed);
-            float time = elapsed;
-            if (time > this.maximumStepTime)
-                time = this.maximumStepTime;
-            // Speed scales both the frame time and the step size. The number of sub-steps per
-            // frame therefore stays the same, and only the length of each step changes.
-            float maxTime = this.targetStepTime * this.Speed;
-
-            // Sub-steps of at most maxTime seconds each. For example, with 0.04 s elapsed, Speed 1
-            // and a 1/60 s target, the steps are about 0.0167, 0.0167 and 0.0067. The final
-            // partial step ends the loop because time drops below zero. A zero or negative scaled
-            // elapsed time runs no step at all.
-            while (time > 0)
+            // Bodies and groups may be added from a loading thread; they wait for the step, and
+            // the step for them, on the collision system.
+            lock (this.collisionSystem)
             {
-                float dt = Math.Min(time, maxTime);
+                // The MaximumStepTime clamp is applied after Speed scaling, so it limits simulated
+                // time, not wall-clock time.
+                float elapsed = (float)(gameTime.ElapsedGameTime.TotalSeconds * this.Speed);
+                float time = elapsed;
+                if (time > this.maximumStepTime)
+                    time = this.maximumStepTime;
+                // Speed scales both the frame time and the step size. The number of sub-steps per
+                // frame therefore stays the same, and only the length of each step changes.
+                float maxTime = this.targetStepTime * this.Speed;
 
-                // Listeners are notified once per sub-step, not once per frame, and receive that
-                // sub-step's dt.
-                for (int i = 0; i < this.listeners.Count; i++)
-                    this.listeners[i].PreStep(dt);
-
-                // This must run before detection, because the collision system only receives the
-                // bodies listed here.
-                this.StoreActiveRigidBodies();//keep track of active rigidbodies
-                this.DetectCollisions(dt);//perform collision detection middleware and receive current collisions
-                // This must follow detection, because it wakes bodies by reading the collisions
-                // that detection has just stored in their groups.
-                this.ActivateRigidBodies();//wake up inactive bodies with new collisions
-                // Velocities must be corrected before they are integrated. The second pass below
-                // then runs without restitution.
-                this.ResolveCollisions(dt, this.CollisionIterationCount);//resolve collisions to gain loaded velocity states
-                for (int i = 0; i < this.activeRigidBodies.Count; i++)
-                    this.activeRigidBodies[i].IntegrateVelocity(dt);//integrate loaded velocities
-                this.collisionContext.RemoveRestitution();//remove restitution so only resting contacts are used
-                this.ResolveCollisions(dt, this.ContactIterationCount);//resolve collisions again to locate point of resting contact
-
-                for (int i = 0; i < this.activeRigidBodies.Count; i++)
+                // Sub-steps of at most maxTime seconds each. For example, with 0.04 s elapsed, Speed 1
+                // and a 1/60 s target, the steps are about 0.0167, 0.0167 and 0.0067. The final
+                // partial step ends the loop because time drops below zero. A zero or negative scaled
+                // elapsed time runs no step at all.
+                while (time > 0)
                 {
-                    RigidBody rigidBody = this.activeRigidBodies[i];
-                    // Deactivation is decided before the position is integrated, using the
-                    // velocities resolved in this step.
-                    rigidBody.AttemptDeactivation(dt);//consider inactivity updates and deactivate the rigidbody if appropriate
-                    rigidBody.IntegratePosition(dt);//integrate position now that resting velocities have been gained
+                    float dt = Math.Min(time, maxTime);
+
+                    // Listeners are notified once per sub-step, not once per frame, and receive that
+                    // sub-step's dt.
+                    for (int i = 0; i < this.listeners.Count; i++)
+                        this.listeners[i].PreStep(dt);
+
+                    // This must run before detection, because the collision system only receives the
+                    // bodies listed here.
+                    this.StoreActiveRigidBodies();//keep track of active rigidbodies
+                    this.DetectCollisions(dt);//perform collision detection middleware and receive current collisions
+                    // This must follow detection, because it wakes bodies by reading the collisions
+                    // that detection has just stored in their groups.
+                    this.ActivateRigidBodies();//wake up inactive bodies with new collisions
+                    // Velocities must be corrected before they are integrated. The second pass below
+                    // then runs without restitution.
+                    this.ResolveCollisions(dt, this.CollisionIterationCount);//resolve collisions to gain loaded velocity states
+                    for (int i = 0; i < this.activeRigidBodies.Count; i++)
+                        this.activeRigidBodies[i].IntegrateVelocity(dt);//integrate loaded velocities
+                    this.collisionContext.RemoveRestitution();//remove restitution so only resting contacts are used
+                    this.ResolveCollisions(dt, this.ContactIterationCount);//resolve collisions again to locate point of resting contact
+
+                    for (int i = 0; i < this.activeRigidBodies.Count; i++)
+                    {
+                        RigidBody rigidBody = this.activeRigidBodies[i];
+                        // Deactivation is decided before the position is integrated, using the
+                        // velocities resolved in this step.
+                        rigidBody.AttemptDeactivation(dt);//consider inactivity updates and deactivate the rigidbody if appropriate
+                        rigidBody.IntegratePosition(dt);//integrate position now that resting velocities have been gained
+                    }
+
+                    for (int i = 0; i < this.listeners.Count; i++)
+                        this.listeners[i].PostStep(dt);
+
+                    // maxTime is subtracted rather than dt, so the last, shorter step always drives
+                    // time to zero or below and ends the loop.
+                    time -= maxTime;
                 }
 
-                for (int i = 0; i < this.listeners.Count; i++)
-                    this.listeners[i].PostStep(dt);
+                // Forces are cleared once per frame, after all sub-steps, so a force applied before
+                // Update acts on every sub-step of that frame. All registered bodies are cleared,
+                // including disabled ones.
+                for (int i = 0; i < this.rigidBodies.Count; i++)
+                    this.rigidBodies[i].ClearForces();//clear forces from the previous frame so that sustained forces are not applied
 
-                // maxTime is subtracted rather than dt, so the last, shorter step always drives
-                // time to zero or below and ends the loop.
-                time -= maxTime;
+                // When updates run asynchronously, the debug buffer is filled in EndUpdate instead,
+                // which is the synchronized part of the update.
+                if (!this.AsyncEnabled)//only perform debug logic if this component is not performing async updates
+                    this.UpdateDebug();
             }
-
-            // Forces are cleared once per frame, after all sub-steps, so a force applied before
-            // Update acts on every sub-step of that frame. All registered bodies are cleared,
-            // including disabled ones.
-            for (int i = 0; i < this.rigidBodies.Count; i++)
-                this.rigidBodies[i].ClearForces();//clear forces from the previous frame so that sustained forces are not applied
-
-            // When updates run asynchronously, the debug buffer is filled in EndUpdate instead,
-            // which is the synchronized part of the update.
-            if (!this.AsyncEnabled)//only perform debug logic if this component is not performing async updates
-                this.UpdateDebug();
         }
 
         /// <summary>
@@ -482,20 +486,14 @@ namespace Zalsato.Xna.Framework.Physics
             {
                 if (this.vertexCount > 0)
                 {
-                    this.GraphicsDevice.VertexDeclaration = this.vertexDeclaration;
                     this.effect.View = this.viewpointService.ActiveCamera.View;
                     this.effect.Projection = this.viewpointService.ActiveCamera.Projection;
 
-                    this.effect.Begin();
-
                     // only the first pass of the effect is needed
-                    this.effect.CurrentTechnique.Passes[0].Begin();
+                    this.effect.CurrentTechnique.Passes[0].Apply();
                     // A LineList takes two vertices per primitive, so the primitive count is half
                     // the vertex count. For example, 966 vertices make 483 lines.
                     this.GraphicsDevice.DrawUserPrimitives<VertexPositionColor>(PrimitiveType.LineList, this.vertices, 0, this.vertexCount >> 1);
-                    this.effect.CurrentTechnique.Passes[0].End();
-
-                    this.effect.End();
                 }
             }
             base.Draw(gameTime);
@@ -583,7 +581,7 @@ namespace Zalsato.Xna.Framework.Physics
             // calls above. Items already marked satisfied are skipped in every iteration.
             for (int k = 0; k < iterationCount; k++)
             {
-                bool applied = true;
+                bool applied = false;
                 for (int i = 0; i < this.collisionContext.collisions.Count; i++)
                 {
                     Collision collision = this.collisionContext.collisions[i];
@@ -621,42 +619,51 @@ namespace Zalsato.Xna.Framework.Physics
 
             protected override void ClearItems()
             {
-                // Collection<T>.Clear calls ClearItems, not RemoveItem, so the per-body group and
-                // constraint cleanup from RemoveItem has to be repeated here.
-                for (int i = 0; i < this.Count; i++)
+                lock (this.component.CollisionSystem)
                 {
-                    RigidBody rigidBody = this.Items[i];
-                    if (this.component.CollisionSystem != null)
-                        this.component.CollisionSystem.CollisionGroups.Remove(rigidBody.CollisionGroup);
-                    // loop constraints in reverse, because they remove themselves when removed
-                    for (int j = rigidBody.Constraints.Count - 1; j >= 0; j--)
-                        this.component.Constraints.Remove(rigidBody.Constraints[j]);
+                    // Collection<T>.Clear calls ClearItems, not RemoveItem, so the per-body group and
+                    // constraint cleanup from RemoveItem has to be repeated here.
+                    for (int i = 0; i < this.Count; i++)
+                    {
+                        RigidBody rigidBody = this.Items[i];
+                        if (this.component.CollisionSystem != null)
+                            this.component.CollisionSystem.CollisionGroups.Remove(rigidBody.CollisionGroup);
+                        // loop constraints in reverse, because they remove themselves when removed
+                        for (int j = rigidBody.Constraints.Count - 1; j >= 0; j--)
+                            this.component.Constraints.Remove(rigidBody.Constraints[j]);
+                    }
+                    base.ClearItems();
                 }
-                base.ClearItems();
             }
 
             protected override void InsertItem(int index, RigidBody item)
             {
-                // Inserting a duplicate throws, so a body's collision group is never added to the
-                // collision system twice.
-                if (this.Contains(item))
-                    throw new ArgumentException("item");
-                // Registering a body also registers its collision group, so the collision system
-                // sees exactly the bodies held in this collection.
-                if (this.component.CollisionSystem != null)
-                    this.component.CollisionSystem.CollisionGroups.Add(item.CollisionGroup);
-                base.InsertItem(index, item);
+                lock (this.component.CollisionSystem)
+                {
+                    // Inserting a duplicate throws, so a body's collision group is never added to the
+                    // collision system twice.
+                    if (this.Contains(item))
+                        throw new ArgumentException("item");
+                    // Registering a body also registers its collision group, so the collision system
+                    // sees exactly the bodies held in this collection.
+                    if (this.component.CollisionSystem != null)
+                        this.component.CollisionSystem.CollisionGroups.Add(item.CollisionGroup);
+                    base.InsertItem(index, item);
+                }
             }
 
             protected override void RemoveItem(int index)
             {
-                RigidBody rigidBody = this.Items[index];
-                if (this.component.CollisionSystem != null)
-                    this.component.CollisionSystem.CollisionGroups.Remove(rigidBody.CollisionGroup);
-                // loop constraints in reverse, because they remove themselves when removed
-                for (int i = rigidBody.Constraints.Count - 1; i >= 0; i--)
-                    this.component.Constraints.Remove(rigidBody.Constraints[i]);
-                base.RemoveItem(index);
+                lock (this.component.CollisionSystem)
+                {
+                    RigidBody rigidBody = this.Items[index];
+                    if (this.component.CollisionSystem != null)
+                        this.component.CollisionSystem.CollisionGroups.Remove(rigidBody.CollisionGroup);
+                    // loop constraints in reverse, because they remove themselves when removed
+                    for (int i = rigidBody.Constraints.Count - 1; i >= 0; i--)
+                        this.component.Constraints.Remove(rigidBody.Constraints[i]);
+                    base.RemoveItem(index);
+                }
             }
 
             protected override void SetItem(int index, RigidBody item)
