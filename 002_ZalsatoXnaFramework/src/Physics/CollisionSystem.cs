@@ -22,6 +22,8 @@ namespace Zalsato.Xna.Framework.Physics
             { CollisionShapeType.Sphere, new SphereSphereCollisionDetector() },
             { CollisionShapeType.Sphere | CollisionShapeType.Box, new SphereBoxCollisionDetector() },
             { CollisionShapeType.Box, new BoxBoxCollisionDetector() },
+            { CollisionShapeType.Sphere | CollisionShapeType.Mesh, new SphereMeshCollisionDetector() },
+            { CollisionShapeType.Box | CollisionShapeType.Mesh, new BoxMeshCollisionDetector() },
         };
 
         private CollisionGroupCollection collisionGroups;
