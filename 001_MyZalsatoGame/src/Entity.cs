@@ -4,7 +4,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Zalsato.Xna.Framework.Input;
-using MyZalsatoGame.SkinnedModelRendering;
 using Zalsato.Xna.Framework;
 #endregion
 

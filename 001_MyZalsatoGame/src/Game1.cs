@@ -82,6 +82,10 @@ namespace MyZalsatoGame
 		private GraphicsDeviceManager graphics = null;
 		public GraphicsDeviceManager Graphics { get { return graphics; } }
 
+		// rasterizer state for the 3D scene; sprite batches replace the device's, so Draw puts it back
+		private RasterizerState rasterizerState = RasterizerState.CullCounterClockwise;
+		public RasterizerState RasterizerState { get { return rasterizerState; } set { rasterizerState = value; } }
+
 		// physics component
 		private PhysicsComponent physics = null;
 		public PhysicsComponent Physics { get { return physics; } }
@@ -279,21 +283,23 @@ namespace MyZalsatoGame
 			//initialize the graphics device
 			graphics = new GraphicsDeviceManager(this);
 
-			graphics.PreferMultiSampling = true;
 			graphics.PreferredBackBufferWidth = 1280;
 			graphics.PreferredBackBufferHeight = 720;
 			graphics.IsFullScreen = true;
 			graphics.ApplyChanges();
 
+			// Multisampling is a preference, as in XNA 3.1: asked for once the device exists, it
+			// takes as many samples as the device offers, and none where it offers none.
+			graphics.PreferMultiSampling = true;
 			graphics.SynchronizeWithVerticalRetrace = false;
+			graphics.ApplyChanges();
 			// The back buffer is forced to 1280x720 with a 24-bit depth and 8-bit stencil buffer
 			// each time the device is created, whatever the preferred settings say.
 			graphics.PreparingDeviceSettings += delegate(object sender, PreparingDeviceSettingsEventArgs e)
 			{
 				e.GraphicsDeviceInformation.PresentationParameters.BackBufferWidth = 1280;
 				e.GraphicsDeviceInformation.PresentationParameters.BackBufferHeight = 720;
-				e.GraphicsDeviceInformation.PresentationParameters.AutoDepthStencilFormat = DepthFormat.Depth24Stencil8;
-				e.GraphicsDeviceInformation.PresentationParameters.EnableAutoDepthStencil = true;
+				e.GraphicsDeviceInformation.PresentationParameters.DepthStencilFormat = DepthFormat.Depth24Stencil8;
 			};
 
 			//initialize the viewpoint
@@ -378,6 +384,8 @@ namespace MyZalsatoGame
 
             createScreens();
 			Bloom = new BloomComponent(this);
+			Bloom.Settings = BloomSettings;
+			Components.Add(Bloom);
 
 			//sound
 			engine = new Microsoft.Xna.Framework.Audio.AudioEngine("Content\\Audio\\miniGolf.xgs");
@@ -680,12 +688,12 @@ namespace MyZalsatoGame
 			this.lightModel = Content.Load<Model>("Models/SphereHighPoly");
 
 			//setup our basic effect
-			basicEffect = new BasicEffect(GraphicsDevice, null);
+			basicEffect = new BasicEffect(GraphicsDevice);
 			basicEffect.EnableDefaultLighting();
 			basicEffect.TextureEnabled = true;
 			basicEffect.PreferPerPixelLighting = true;
 
-			vertexDeclaration = new VertexDeclaration(GraphicsDevice, VertexPositionNormalTexture.VertexElements);
+			vertexDeclaration = VertexPositionNormalTexture.VertexDeclaration;
             
 			AmountLoaded += 10;
 			unlitEffect = Content.Load<Effect>("Effects/PointSprite");
@@ -753,7 +761,7 @@ namespace MyZalsatoGame
 			this.currentState = GameState_PressStart.GetInstance(this);
 
             // The thing that makes our stuff smooth and curvy!
-            GraphicsDevice.RenderState.MultiSampleAntiAlias = true;
+            RasterizerState = new RasterizerState { MultiSampleAntiAlias = true };
             // Create a new TaskComplete delegate to a consolidated load process function
 
 			//we need to load all our content before continuing.
@@ -829,9 +837,11 @@ namespace MyZalsatoGame
 		/// <param name="gameTime">Provides a snapshot of timing values.</param>
 		protected override void Draw(GameTime gameTime)
 		{
+			// The frame is drawn into the bloom's scene target; the bloom puts it on screen.
+			Bloom.BeginDraw();
+
 			// Require explicit 3D
-			GraphicsDevice.RenderState.DepthBufferEnable = true;
-			GraphicsDevice.PresentationParameters.EnableAutoDepthStencil = true;
+			restore3DStates();
 			// The depth buffer is cleared to 1.0 every frame before the state draws, so the scene
 			// gets fresh depth testing.
 			GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Black, 1.0f, 0);
@@ -840,19 +850,32 @@ namespace MyZalsatoGame
 			currentState.customDraw(spriteBatch, gameTime);
 
 			// draw fading screen transition graphics
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+			spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 			//Global Screen Overlay
 			spriteBatch.Draw(EmptyTexture, new Rectangle(0, 0, 1280, 720), new Color(Color.Black, fadeAlpha));
 			spriteBatch.End();
+			restore3DStates();
 
 			base.Draw(gameTime);
 
 			// black strip along the top edge of the screen
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+			spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 			// A fully opaque black strip 4 pixels high is drawn along the top edge after
 			// everything else.
 			spriteBatch.Draw(EmptyTexture, new Rectangle(0, 0, 1280, 4), new Color(Color.Black, (byte)255));
 			spriteBatch.End();
+		}
+
+		/// <summary>
+		/// Puts back the 3D render states that a sprite batch changes, as XNA 3.1's SaveState did
+		/// when the batch ended.
+		/// </summary>
+		private void restore3DStates()
+		{
+			GraphicsDevice.BlendState = BlendState.Opaque;
+			GraphicsDevice.DepthStencilState = DepthStencilState.Default;
+			GraphicsDevice.RasterizerState = rasterizerState;
+			GraphicsDevice.SamplerStates[0] = SamplerState.LinearWrap;
 		}
 
 		//default draw
@@ -892,9 +915,6 @@ namespace MyZalsatoGame
 
 				//pass the texture to the effect.
 				z_effectTexture.SetValue(z_modelTexture);
-
-				//commit the changed parameters to the effect
-				z_effect.CommitChanges();
 
 				// The shared effect replaces every mesh part's effect on the model, and this stays
 				// after the draw.
@@ -937,8 +957,6 @@ namespace MyZalsatoGame
 				//commit the changed parameters to the effect
 				z_effect.Parameters["View"].SetValue(z_view);
 				z_effect.Parameters["Projection"].SetValue(z_projection);
-
-				z_effect.CommitChanges();
 
 				foreach (ModelMeshPart meshPart in mesh.MeshParts)
 				{
@@ -1170,7 +1188,7 @@ namespace MyZalsatoGame
 				{
 					((LookAtCamera)viewpoint.Cameras[LOOKAT_CAMERA_NAME]).Enabled = true;
 				}
-				else if (GameState_Playing.GetInstance(this).ActivePlayer.GolfBall.getGolfBallState() != GolfBallState.GROUND && !(GameState_Playing.GetInstance(this).lolTimer > 0))
+				else if (GameState_Playing.GetInstance(this).ActivePlayer.GolfBall.getGolfBallState() != GolfBallState.READY && !(GameState_Playing.GetInstance(this).lolTimer > 0))
                 {
                     ((ChaseCamera)viewpoint.Cameras[CHASE_CAMERA_NAME]).Enabled = true;
                 }

@@ -143,9 +143,9 @@ namespace MyZalsatoGame
             // The light's model is drawn at the directional light's position, five times larger.
             Game1.INSTANCE.DrawModel(Game1.INSTANCE.LightModel, Game1.INSTANCE.LightTexture, Game1.INSTANCE.PssmEffect.DirectionalLight0.Position, Vector3.One * 5, Vector3.Zero);
 
-            // SaveStateMode.SaveState restores the device state at End, so the next frame's 3D
-            // drawing is unaffected by the sprite pass.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            // Game1.Draw restores the 3D device state afterwards, so the next frame's 3D drawing is
+            // unaffected by the sprite pass.
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
             // Draw the overlay
             spriteBatch.Draw(complete, Vector2.Zero, Color.White);
             spriteBatch.Draw(complete, Vector2.Zero, Color.White);

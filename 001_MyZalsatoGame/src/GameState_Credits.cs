@@ -85,9 +85,9 @@ namespace MyZalsatoGame
             Game1.INSTANCE.DrawEnvironment(Game1.INSTANCE.Viewpoint.ActiveCamera.View, Game1.INSTANCE.Viewpoint.ActiveCamera.Projection);
             Game1.INSTANCE.DrawModel(Game1.INSTANCE.LightModel, Game1.INSTANCE.LightTexture, Game1.INSTANCE.PssmEffect.DirectionalLight0.Position, Vector3.One * 5.0f, Vector3.Zero);
 
-            // SaveState puts the render states back after the sprites, so 3D drawing in the next
+            // Game1.Draw puts the render states back after the sprites, so 3D drawing in the next
             // frame is not affected by sprite blending.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(credits, Vector2.Zero, Color.White);
 

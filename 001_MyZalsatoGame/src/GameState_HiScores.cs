@@ -146,9 +146,8 @@ namespace MyZalsatoGame
             Game1.INSTANCE.DrawEnvironment(Game1.INSTANCE.Viewpoint.ActiveCamera.View, Game1.INSTANCE.Viewpoint.ActiveCamera.Projection);
             Game1.INSTANCE.DrawModel(Game1.INSTANCE.LightModel, Game1.INSTANCE.LightTexture, (Vector3)Game1.INSTANCE.PssmEffect.DirectionalLight0.Position, Vector3.One * 5.0f, Vector3.Zero);
 
-            // SaveState restores the device state on End, so the 3D state set above survives the
-            // 2D overlay.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            // Game1.Draw restores the 3D device state after the 2D overlay.
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(hiScores, Vector2.Zero, Color.White);
             spriteBatch.Draw(hiScores, Vector2.Zero, Color.White);

@@ -187,7 +187,7 @@ namespace MyZalsatoGame {
             // Draws the light model at the light's position, 5 times its normal size.
             Game1.INSTANCE.DrawModel(Game1.INSTANCE.LightModel, Game1.INSTANCE.LightTexture, Game1.INSTANCE.PssmEffect.DirectionalLight0.Position, Vector3.One * 5, Vector3.Zero);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(logo, Vector2.Zero, Color.White);
 

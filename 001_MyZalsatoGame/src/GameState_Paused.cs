@@ -89,7 +89,7 @@ namespace MyZalsatoGame {
         // This is called when the game should draw itself.
         public override void customDraw(SpriteBatch spriteBatch, GameTime gameTime) {
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
             // The full 1280x720 area is filled black before the pause image is drawn over it.
             spriteBatch.Draw(game.EmptyTexture, new Rectangle(0, 0, 1280, 720), Color.Black);
 

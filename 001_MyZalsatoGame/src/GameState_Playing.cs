@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Zalsato.Xna.Framework;
 using Zalsato.Xna.Framework.Graphics;
-using Zalsato.Xna.Framework.Models;
 using Zalsato.Xna.Framework.Physics;
 using Zalsato.Xna.Framework.Viewpoint;
 
@@ -287,10 +286,10 @@ namespace MyZalsatoGame
             if (Game1.INSTANCE.Input.IsKeyPressed(Keys.F12))
             {
                 // F12 toggles between wireframe and solid fill for the whole device.
-                if (Game1.INSTANCE.GraphicsDevice.RenderState.FillMode == FillMode.WireFrame)
-                    Game1.INSTANCE.GraphicsDevice.RenderState.FillMode = FillMode.Solid;
+                if (Game1.INSTANCE.RasterizerState.FillMode == FillMode.WireFrame)
+                    Game1.INSTANCE.RasterizerState = new RasterizerState { FillMode = FillMode.Solid, MultiSampleAntiAlias = true };
                 else
-                    Game1.INSTANCE.GraphicsDevice.RenderState.FillMode = FillMode.WireFrame;
+                    Game1.INSTANCE.RasterizerState = new RasterizerState { FillMode = FillMode.WireFrame, MultiSampleAntiAlias = true };
             }
 
         }
@@ -546,7 +545,7 @@ namespace MyZalsatoGame
             if (player != null && player.GolfBall != null && player.GolfBall.getGolfBallState() == GolfBallState.READY)
             {
 
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.SaveState);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 //draw HUD on the bottom screen
                 spriteBatch.Draw(HUD, new Vector2(0, 360), Color.White);
                 // The indicator rises 5 pixels per unit of force from y=630. For example, Force 20
@@ -578,7 +577,7 @@ namespace MyZalsatoGame
             SpriteFont gameFont = Game1.INSTANCE.GameFont;
             Point point = Game1.INSTANCE.GraphicsDevice.Viewport.TitleSafeArea.Location;
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             if (player != null)
             {

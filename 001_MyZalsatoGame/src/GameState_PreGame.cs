@@ -321,9 +321,9 @@ namespace MyZalsatoGame
                                                             Vector3.Zero
             );
 
-            // SaveState keeps the 3D render states intact for the next frame's scene pass after
-            // the sprites are drawn.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.SaveState);
+            // Game1.Draw puts the 3D render states back before the next frame's scene pass. Every
+            // sprite has the same depth, so they are drawn in the order given.
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             spriteBatch.Draw(preGame, Vector2.Zero, Color.White);
 

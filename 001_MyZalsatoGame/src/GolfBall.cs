@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
-using AvatarCustomAnimations;
 
 namespace MyZalsatoGame
 {
@@ -210,7 +209,7 @@ namespace MyZalsatoGame
             // Reset before each contact check; only a GolfHoleBoundary contact sets it back to
             // true.
             currTouchingWood = false;
-            Game.BgColour = Microsoft.Xna.Framework.Graphics.Color.Beige;
+            Game.BgColour = Microsoft.Xna.Framework.Color.Beige;
             EntityPhysics ent = (EntityPhysics)z_otherShape.Tag;
             // Touching the ground or an out-of-play entity resets the ball, but the method goes on
             // and may still return true.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Zalsato.Xna.Framework.Geometric;
 using Zalsato.Xna.Framework.Graphics;
 using Zalsato.Xna.Framework.Physics;
 

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
-using AvatarCustomAnimations;
 
 namespace MyZalsatoGame
 {
@@ -35,7 +34,7 @@ namespace MyZalsatoGame
         {
             // Background turns green on any contact with a boundary; GolfBall.OnCollision sets it
             // to beige, so the colour left on screen depends on which handler ran last.
-            Game.BgColour = Microsoft.Xna.Framework.Graphics.Color.Green;
+            Game.BgColour = Microsoft.Xna.Framework.Color.Green;
             return true;
         }
     }

@@ -37,7 +37,7 @@ namespace MyZalsatoGame
         public Grid(Vector3 Position, int Width, int Height, int Rows, int Columns, Game1 game)
         {
             this.game = game;
-            effect = new BasicEffect(game.GraphicsDevice, null);
+            effect = new BasicEffect(game.GraphicsDevice);
             effect.VertexColorEnabled = true;
             this.Width = Width;
             this.Height = Height;
@@ -97,19 +97,15 @@ namespace MyZalsatoGame
 
         public void Draw()
         {
-            game.GraphicsDevice.VertexDeclaration = new VertexDeclaration(game.GraphicsDevice, VertexPositionColor.VertexElements);
-            effect.Begin();
             foreach (EffectPass pass in effect.CurrentTechnique.Passes)
             {
-                pass.Begin();
                 effect.View = game.Viewpoint.ActiveCamera.View;
                 effect.Projection = game.Viewpoint.ActiveCamera.Projection;
+                pass.Apply();
                 // Each pair of vertices makes one line, so the primitive count is half the vertex
                 // count.
                 game.GraphicsDevice.DrawUserPrimitives<VertexPositionColor>(PrimitiveType.LineList, vertices.ToArray(), 0, vertices.Count/2);
-                pass.End();
             }
-            effect.End();
         }
     }
 }

@@ -1,13 +1,11 @@
 #region Using Statements
 using System;
 
-using MyZalsatoGame.Terminology;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Zalsato.Xna.Framework.Physics;
 using System.Collections.Generic;
-using MyZalsatoGame.SkinnedModelRendering;
 #endregion
 
 namespace MyZalsatoGame {

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.GamerServices;
 using Zalsato.Xna.Framework.Viewpoint;
 
-using Zalsato.Xna.Framework.Ai;
 
 namespace MyZalsatoGame
 {
@@ -234,7 +233,7 @@ namespace MyZalsatoGame
 
         public override void customUpdate(GameTime gameTime)
         {
-            if (StrokeCount() >= GolfBall.MAX_HITS && golfBall.getGolfBallState() != GolfBallState.MOVING)
+            if (StrokeCount() >= GolfHole.MAX_STROKES && golfBall.getGolfBallState() != GolfBallState.MOVING)
             {
                 CompletedGolfHole();
             }
@@ -529,7 +528,7 @@ namespace MyZalsatoGame
         public void incrementStrokeCount()
         {
             if (PlayerState() == Player.State.COMPLETED) return;
-            if (StrokeCount() >= GolfBall.MAX_HITS)
+            if (StrokeCount() >= GolfHole.MAX_STROKES)
             {
                 CompletedGolfHole();
             }
