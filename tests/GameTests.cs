@@ -146,6 +146,7 @@ namespace Tests
                     game.SaveGame.Load();
                     game.Step(60);
                     Assert.Same(GameState_Corrupt.GetInstance(game), game.State);
+                    game.Render();
                 }
                 finally
                 {
@@ -179,6 +180,7 @@ namespace Tests
                     }
                     Assert.Same(GameState_TrialOver.GetInstance(game), game.State);
                     Assert.Equal(0, GameState_TrialOver.GetInstance(game).selectedItem);
+                    game.Render();
 
                     Guide.IsTrialMode = false;
                     game.Step(60);

@@ -46,7 +46,7 @@ namespace MyZalsatoGame
         public override void customDraw(SpriteBatch spriteBatch, GameTime gameTime)
         {
             // A plain Begin is used here because no 3D scene is drawn underneath.
-            spriteBatch.Begin();
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(bg, Vector2.Zero, Color.White);
             spriteBatch.End();
         }

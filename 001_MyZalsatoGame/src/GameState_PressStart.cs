@@ -150,7 +150,7 @@ namespace MyZalsatoGame
         {
             if (!game.EverythingIsLoaded)
             {
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(splash, Vector2.Zero, Color.White);
                 progressBar.Draw(spriteBatch);
                 spriteBatch.End();
@@ -161,7 +161,7 @@ namespace MyZalsatoGame
         {
             if (!game.EverythingIsLoaded)
             {
-                spriteBatch.Begin();
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 spriteBatch.Draw(splash, Vector2.Zero, Color.White);
                 progressBar.Draw(spriteBatch);
                 spriteBatch.End();
