@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using CustomAvatarAnimation;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Storage;
 using MyZalsatoGame;
 using PririVo.Runtime.Support;
@@ -50,6 +52,35 @@ namespace Tests
                 Assert.True(done.Wait(5000));
                 Assert.Contains(thrown, errors);
                 Assert.Contains(null, errors);
+            });
+        }
+
+        [Fact]
+        public void PlayersJoinFromTheirPadsAndStartARound()
+        {
+            GameThread.Run(() =>
+            {
+                GolfGame game = GolfGame.Loaded;
+                game.GoTo(GameState_PreGame.GetInstance(game));
+                foreach (Player player in game.PlayerList)
+                    player.inGame = false;
+
+                // The keyboard is player one's pad, then, after 2, player two's.
+                TestGames.Hold(Keys.Space);
+                game.Step();
+                TestGames.Hold(Keys.D2);
+                game.Step();
+                TestGames.Hold(Keys.Space);
+                game.Step();
+                TestGames.Hold(Keys.Enter);
+                game.Step();
+                TestGames.Hold(Keys.D1);
+                game.Step(60);
+                TestGames.Hold();
+
+                Assert.Same(GameState_Playing.GetInstance(game), game.State);
+                Assert.Equal(new[] { true, true, false, false }, game.PlayerList.ConvertAll(p => p.inGame).ToArray());
+                Assert.Equal(0, GameState_Playing.GetInstance(game).CurrentHoleNumber);
             });
         }
 
@@ -238,7 +269,16 @@ namespace Tests
                 Assert.InRange(Vector3.Distance(tee, player.GolfBall.Position), 0, 2);
                 Assert.Equal(1, player.StrokeCount(0));
                 Assert.Equal(Player.State.PLAYING, player.PlayerState(0));
+
+                // Left Shift with B shows the physics boxes; the screens see the keys a frame late.
+                TestGames.Hold(Keys.LeftShift, Keys.B);
+                game.Step();
+                TestGames.Hold();
+                game.Step();
+                Assert.True(game.Physics.DrawAABBs);
+                game.Step();
                 game.Render();
+                game.Physics.DrawAABBs = false;
             });
         }
 
