@@ -32,8 +32,6 @@ namespace Zalsato.Xna.Framework.Physics
         private RigidBodyFlags flags;
         private Vector3 velocity;
         private Vector3 acceleration = DefaultAcceleration;
-        private Vector3 force;
-        private Vector3 torque;
         private float mass = 1.0f;
         private float inverseMass = 1.0f;
         private Vector3 inverseInertia = Vector3.One;
@@ -177,12 +175,11 @@ namespace Zalsato.Xna.Framework.Physics
         }
 
         /// <summary>
-        /// Drops the forces and torques gathered for the frame.
+        /// Drops what force is still to act on the body. Impulses change the velocities at once,
+        /// so nothing is ever left to drop.
         /// </summary>
         public void ClearForces()
         {
-            this.force = Vector3.Zero;
-            this.torque = Vector3.Zero;
         }
 
         /// <summary>
@@ -255,17 +252,14 @@ namespace Zalsato.Xna.Framework.Physics
         }
 
         /// <summary>
-        /// Adds the pull, the gathered forces and the damping to the velocities.
+        /// Adds the pull and the damping to the velocities.
         /// </summary>
         internal void IntegrateVelocity(float elapsed)
         {
             if ((this.flags & RigidBodyFlags.Static) != 0)
                 return;
 
-            this.velocity += (this.acceleration + this.force * this.inverseMass) * elapsed;
-            Vector3 change;
-            this.GetInverseInertia(ref this.torque, out change);
-            this.Rotation += change * elapsed;
+            this.velocity += this.acceleration * elapsed;
 
             // 1 / (1 + d dt) loses about d dt of the speed in a short step and never reverses it.
             this.velocity *= 1.0f / (1.0f + this.linearDamping * elapsed);
