@@ -56,6 +56,79 @@ namespace Tests
         }
 
         [Fact]
+        public void TheMenuLeadsToTheHighScoresAndTheCreditsAndBack()
+        {
+            GameThread.Run(() =>
+            {
+                GolfGame game = GolfGame.Loaded;
+                GameState_Menu menu = GameState_Menu.GetInstance(game);
+                game.GoTo(menu);
+                menu.itemSelected = 1;
+
+                game.Press(Keys.Down);
+                game.Press(Keys.Space);
+                Assert.Same(GameState_HiScores.GetInstance(game), game.State);
+                game.Render();
+                game.Press(Keys.Space);
+                Assert.Same(menu, game.State);
+
+                game.Press(Keys.Down);
+                game.Press(Keys.Down);
+                game.Press(Keys.Space);
+                Assert.Same(GameState_Credits.GetInstance(game), game.State);
+                game.Render();
+                game.Press(Keys.Space);
+                Assert.Same(menu, game.State);
+
+                // In trial mode the top row buys the game; with nobody signed in, it cannot.
+                game.Press(Keys.Up);
+                game.Press(Keys.Up);
+                Assert.Equal(0, menu.itemSelected);
+                game.Press(Keys.Space);
+                Assert.Same(menu, game.State);
+                Assert.True(Guide.IsTrialMode);
+                game.Render();
+            });
+        }
+
+        [Fact]
+        public void StartPausesAndQuitLeavesForTheMenu()
+        {
+            GameThread.Run(() =>
+            {
+                GolfGame game = GolfGame.Loaded;
+                game.NewRound(0);
+                game.StepUntilReady(game.PlayerList[0]);
+
+                game.Press(Keys.Enter);
+                Assert.Same(GameState_Paused.GetInstance(game), game.State);
+                game.Render();
+                game.Press(Keys.Down);
+                game.Press(Keys.Space);
+                Assert.Same(GameState_Menu.GetInstance(game), game.State);
+            });
+        }
+
+        [Fact]
+        public void TheLastHoleEndsTheRoundAndItsScoreIsSaved()
+        {
+            GameThread.Run(() =>
+            {
+                GolfGame game = GolfGame.Loaded;
+                game.NewRound(0);
+                File.Delete(Path.Combine(Container().Path, "AMPC"));
+                game.PlayerList[0].GolfHistoryList[17].PlayerState = Player.State.COMPLETED;
+                game.Step(60);
+                Assert.Same(GameState_Complete.GetInstance(game), game.State);
+                game.Render();
+
+                game.Press(Keys.Space);
+                Assert.Same(GameState_HiScores.GetInstance(game), game.State);
+                Assert.True(File.Exists(Path.Combine(Container().Path, "AMPC")));
+            });
+        }
+
+        [Fact]
         public void PlayersJoinFromTheirPadsAndStartARound()
         {
             GameThread.Run(() =>
@@ -205,8 +278,8 @@ namespace Tests
                         if (hole < 4)
                         {
                             Assert.Same(GameState_BetweenHoles.GetInstance(game), game.State);
-                            playing.ReallyPlayNextHole();
-                            game.GoTo(playing);
+                            game.Press(Keys.Space);
+                            Assert.Same(playing, game.State);
                         }
                     }
                     Assert.Same(GameState_TrialOver.GetInstance(game), game.State);

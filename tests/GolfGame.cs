@@ -75,6 +75,17 @@ namespace Tests
         }
 
         /// <summary>
+        /// Holds a key for one frame, then lets go and steps through any fade that follows.
+        /// </summary>
+        public void Press(Microsoft.Xna.Framework.Input.Keys key)
+        {
+            TestGames.Hold(key);
+            Step();
+            TestGames.Hold();
+            Step(60);
+        }
+
+        /// <summary>
         /// Changes screen and steps through the fade.
         /// </summary>
         public void GoTo(GameState state)

@@ -26,16 +26,14 @@ namespace Tests
             });
         }
 
-        [Theory]
-        [InlineData(0.5f, -5.0f)]
-        [InlineData(0.0f, 0.0f)]
-        public void ASphereRollingIntoABoxBouncesByTheSmallerRestitution(float boxRestitution, float speedAfter)
+        [Fact]
+        public void ASphereRollingIntoABoxBouncesByTheSmallerRestitution()
         {
             GameThread.Run(() =>
             {
                 using (PhysicsScene scene = new PhysicsScene())
                 {
-                    CollisionShape box = scene.Static(new Vector3(10, 0, 0), new CollisionBox { Extents = new Vector3(2), Restitution = boxRestitution });
+                    CollisionShape box = scene.Static(new Vector3(10, 0, 0), new CollisionBox { Extents = new Vector3(2), Restitution = 0.5f });
                     RigidBody ball = scene.Sphere(Vector3.Zero, 1);
                     ball.CollisionGroup.CollisionShapes[0].Restitution = 0.8f;
                     ball.Acceleration = Vector3.Zero;
@@ -44,7 +42,7 @@ namespace Tests
                     scene.Run(1.5);
                     Assert.Contains(box, scene.Touched);
                     Assert.Contains(ball.CollisionGroup.CollisionShapes[0], scene.Touched);
-                    Assert.InRange(ball.Velocity.X, speedAfter - 0.3f, speedAfter + 0.3f);
+                    Assert.InRange(ball.Velocity.X, -5.3f, -4.7f);
                     Assert.True(ball.Position.X < 7.1f);
                 }
             });

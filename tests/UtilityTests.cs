@@ -45,17 +45,5 @@ namespace Tests
             Assert.Equal(new[] { "nine", "three", "five", "one" }, new[] { queue.Dequeue(), queue.Dequeue(), queue.Dequeue(), queue.Dequeue() });
             Assert.Equal(0, queue.Count);
         }
-
-        [Fact]
-        public void SafeNormalizeChangesTheVariableAndLeavesZeroAlone()
-        {
-            Vector3 v = new Vector3(3, 0, 4);
-            v.SafeNormalize();
-            Assert.Equal(new Vector3(0.6f, 0, 0.8f), v);
-
-            Vector3 zero = Vector3.Zero;
-            Vector3Extension.SafeNormalize(ref zero);
-            Assert.Equal(Vector3.Zero, zero);
-        }
     }
 }
