@@ -18,7 +18,7 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
             {
                 float depth = -plane.GetDistance(ref box.Corners[i]);
                 if (depth >= -context.Tolerance)
-                    points.Add(PlaneSphereCollisionDetector.CreatePoint(shape0, shape1, ref box.Corners[i], depth));
+                    points.Add(CreatePoint(shape0, shape1, ref box.Corners[i], depth));
             }
 
             if (points.Count > 0)

@@ -25,17 +25,5 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
             context.OnCollided(shape0, shape1, ref normal, points);
             CollisionPointCollection.Recycle(points);
         }
-
-        /// <summary>
-        /// A pooled point at a world position, measured from both shapes' groups.
-        /// </summary>
-        internal static CollisionPoint CreatePoint(CollisionShape shape0, CollisionShape shape1, ref Vector3 contact, float depth)
-        {
-            CollisionPoint point = CollisionPoint.Retrieve();
-            point.RelativePosition0 = contact - shape0.CollisionGroup.Position;
-            point.RelativePosition1 = contact - shape1.CollisionGroup.Position;
-            point.Depth = depth;
-            return point;
-        }
     }
 }

@@ -42,7 +42,7 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
             Vector3 contact = Vector3.Transform(closest, box.Orientation) + box.Position;
             normal = Vector3.TransformNormal(normal, box.Orientation);
             CollisionPointCollection points = CollisionPointCollection.Retrieve();
-            points.Add(PlaneSphereCollisionDetector.CreatePoint(shape0, shape1, ref contact, depth));
+            points.Add(CreatePoint(shape0, shape1, ref contact, depth));
             context.OnCollided(shape0, shape1, ref normal, points);
             CollisionPointCollection.Recycle(points);
         }

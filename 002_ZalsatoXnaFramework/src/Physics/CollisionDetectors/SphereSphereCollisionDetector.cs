@@ -23,7 +23,7 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
             normal = distance > 0.0f ? normal / distance : Vector3.Up;
             Vector3 contact = sphere1.Position + normal * sphere1.Radius;
             CollisionPointCollection points = CollisionPointCollection.Retrieve();
-            points.Add(PlaneSphereCollisionDetector.CreatePoint(shape0, shape1, ref contact, depth));
+            points.Add(CreatePoint(shape0, shape1, ref contact, depth));
             context.OnCollided(shape0, shape1, ref normal, points);
             CollisionPointCollection.Recycle(points);
         }
