@@ -30,6 +30,23 @@ namespace Tests
         }
 
         [Fact]
+        public void OrthonormalizedRowsArePerpendicularAndOfUnitLength()
+        {
+            Matrix matrix = new Matrix(1, 0, 0, 0, 0.6f, 0.8f, 0, 0, 0, 0.6f, 0.8f, 0, 0, 0, 0, 1);
+            MatrixExtension.Orthonormalize(ref matrix);
+
+            Vector3[] rows = { new Vector3(matrix.M11, matrix.M12, matrix.M13), new Vector3(matrix.M21, matrix.M22, matrix.M23), new Vector3(matrix.M31, matrix.M32, matrix.M33) };
+            for (int i = 0; i < rows.Length; i++)
+            {
+                Assert.Equal(1, rows[i].Length(), 4);
+                for (int j = i + 1; j < rows.Length; j++)
+                {
+                    Assert.Equal(0, Vector3.Dot(rows[i], rows[j]), 4);
+                }
+            }
+        }
+
+        [Fact]
         public void ThePriorityQueueHandsOutTheLowestKeyFirst()
         {
             PriorityQueue<int, string> queue = new PriorityQueue<int, string>();

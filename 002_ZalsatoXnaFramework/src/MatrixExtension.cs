@@ -876,22 +876,17 @@ namespace Zalsato.Xna.Framework
 			float m33 = matrix.M33;
 
 			float l1 = m11 * m11 + m12 * m12 + m13 * m13;
-			// il1 is the reciprocal of the original squared length, but row 1 has already been
-			// normalised by the time it is used. The projection therefore scales by 1/l1 on top of
-			// the unit vector.
-			float il1 = 1.0f / l1;
 			float sl1 = 1.0f / (float)Math.Sqrt(l1);
 			m11 *= sl1;
 			m12 *= sl1;
 			m13 *= sl1;
 
 			float dotProduct = m11 * m21 + m12 * m22 + m13 * m23;
-			m21 = m21 - dotProduct * m11 * il1;
-			m22 = m22 - dotProduct * m12 * il1;
-			m23 = m23 - dotProduct * m13 * il1;
+			m21 = m21 - dotProduct * m11;
+			m22 = m22 - dotProduct * m12;
+			m23 = m23 - dotProduct * m13;
 
 			float l2 = m21 * m21 + m22 * m22 + m23 * m23;
-			float il2 = 1.0f / l2;
 			float sl2 = 1.0f / (float)Math.Sqrt(l2);
 			m21 *= sl2;
 			m22 *= sl2;
@@ -902,9 +897,9 @@ namespace Zalsato.Xna.Framework
 			dotProduct = m11 * m31 + m12 * m32 + m13 * m33;
 			float dotProduct2 = m21 * m31 + m22 * m32 + m23 * m33;
 
-			m31 = m31 - dotProduct * m11 * il1 - dotProduct2 * m21 * il2;
-			m32 = m32 - dotProduct * m12 * il1 - dotProduct2 * m22 * il2;
-			m33 = m33 - dotProduct * m13 * il1 - dotProduct2 * m23 * il2;
+			m31 = m31 - dotProduct * m11 - dotProduct2 * m21;
+			m32 = m32 - dotProduct * m12 - dotProduct2 * m22;
+			m33 = m33 - dotProduct * m13 - dotProduct2 * m23;
 
 			float l3 = m31 * m31 + m32 * m32 + m33 * m33;
 			float sl3 = 1.0f / (float)Math.Sqrt(l3);

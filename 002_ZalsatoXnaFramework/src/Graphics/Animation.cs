@@ -131,9 +131,7 @@ namespace Zalsato.Xna.Framework.Graphics
             AnimationFrame modelFrame = Frames[frame];
 
             Matrix transform;
-            // The loop stops one short of the bone count, so the last model bone is never written
-            // and keeps whatever the array already held.
-            for ( int i = 0; i < model.Bones.Count - 1; i++ )
+            for ( int i = 0; i < model.Bones.Count; i++ )
             {
                 ModelBone bone = model.Bones[i];
                 // Bones whose names start with "~" are skipped and keep their existing array
@@ -171,7 +169,7 @@ namespace Zalsato.Xna.Framework.Graphics
             Matrix transform;
             // Parents must have a lower index than their children, because a child reads its
             // parent's already-finished entry in the same array.
-            for ( int i = 0; i < model.Bones.Count - 1; i++ )
+            for ( int i = 0; i < model.Bones.Count; i++ )
             {
                 ModelBone bone = model.Bones[i];
                 if ( bone.Name.StartsWith( "~" ) ) continue;

@@ -136,17 +136,15 @@ namespace Zalsato.Xna.Framework.Graphics
                 int nextFrame = frame;
                 if ( intra != 0.0f )
                 {
-                    // Playing backwards blends toward the previous frame; a whole-number time
-                    // needs no blend.
-                    nextFrame += Math.Sign( speed );
+                    // Frame f blends toward f + 1 in either direction; a whole-number time needs
+                    // no blend.
+                    nextFrame += 1;
                 }
 
                 if ( frame != nextFrame )
                 {
-                    // Going forward, the blend weight is the fractional part. Going backward it is
-                    // 1 minus that: at 4.3 the current frame is 4, the next is 3, and the weight
-                    // is 0.7.
-                    float invIntra = ( frame < nextFrame ) ? intra : 1.0f - intra;
+                    // The blend weight is the fractional part: at 4.3 frame 4 blends toward
+                    // frame 5 with weight 0.3.
                     // When speed is positive at the last frame, nextFrame is Count, so the
                     // method's debug check fails.
                     animation.CopyAbsoluteBoneTransformsTo( model, nextTransforms, nextFrame );
@@ -154,7 +152,7 @@ namespace Zalsato.Xna.Framework.Graphics
                     {
                         // Blends the whole matrices element by element rather than interpolating
                         // rotations.
-                        Matrix.Lerp( ref Transforms[i], ref nextTransforms[i], invIntra, out Transforms[i] );
+                        Matrix.Lerp( ref Transforms[i], ref nextTransforms[i], intra, out Transforms[i] );
                     }
                 }
             }
