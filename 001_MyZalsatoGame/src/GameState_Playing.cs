@@ -466,6 +466,7 @@ namespace MyZalsatoGame
 
                 // "Reset" the player/glofball to start of hole.
                 player.GolfHole = Game1.INSTANCE.GolfHoleList[0];
+                player.soundPlayed = false;
             }
             lolTimer = 500;
             player = Game1.INSTANCE.PlayerList[0];

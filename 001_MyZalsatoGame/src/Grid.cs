@@ -60,14 +60,13 @@ namespace MyZalsatoGame
             int halfRows = this.Rows/2;
             int halfCols = this.Columns / 2;
 
-            // This loop and the next use gridWidth but halfRows; with unequal counts the spacing
-            // and extent follow different axes.
-            for (int j = 1; j <= halfRows; ++j)
+            // This loop and the next place a line every gridWidth along X, one per column.
+            for (int j = 1; j <= halfCols; ++j)
             {
                 vertices.Add(new VertexPositionColor(new Vector3(this.Position.X + (j * gridWidth), startY, startHeight), gridColor));
                 vertices.Add(new VertexPositionColor(new Vector3(this.Position.X + (j * gridWidth), startY, startHeight + this.Height), gridColor));
             }
-            for (int j = 1; j <= halfRows; ++j)
+            for (int j = 1; j <= halfCols; ++j)
             {
                 vertices.Add(new VertexPositionColor(new Vector3(this.Position.X - (j * gridWidth), startY, startHeight), gridColor));
                 vertices.Add(new VertexPositionColor(new Vector3(this.Position.X - (j * gridWidth), startY, startHeight + this.Height), gridColor));
@@ -78,12 +77,12 @@ namespace MyZalsatoGame
             vertices.Add(new VertexPositionColor(new Vector3(this.Position.X, startY, startHeight + (this.Height/2)), Color.Red));
             vertices.Add(new VertexPositionColor(new Vector3(this.Position.X, startY, startHeight + (this.Height / 2)), axisColor));
             vertices.Add(new VertexPositionColor(new Vector3(this.Position.X, startY, startHeight + this.Height), axisColor));
-            for (int j = 1; j <= halfCols; ++j)
+            for (int j = 1; j <= halfRows; ++j)
             {
                 vertices.Add(new VertexPositionColor(new Vector3(startWidth, startY, this.Position.Z + (j * gridHeight)), gridColor));
                 vertices.Add(new VertexPositionColor(new Vector3(startWidth + this.Width, startY, this.Position.Z + (j * gridHeight)), gridColor));
             }
-            for (int j = 1; j <= halfCols; ++j)
+            for (int j = 1; j <= halfRows; ++j)
             {
                 vertices.Add(new VertexPositionColor(new Vector3(startWidth, startY, this.Position.Z - (j * gridHeight)), gridColor));
                 vertices.Add(new VertexPositionColor(new Vector3(startWidth + this.Width, startY, this.Position.Z - (j * gridHeight)), gridColor));
