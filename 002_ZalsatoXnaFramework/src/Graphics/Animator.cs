@@ -133,18 +133,12 @@ namespace Zalsato.Xna.Framework.Graphics
             if ( Interpolate )
             {
                 float intra = time_ - frame;
-                int nextFrame = frame;
                 if ( intra != 0.0f )
                 {
-                    // Frame f blends toward f + 1 in either direction; a whole-number time needs
-                    // no blend.
-                    nextFrame += 1;
-                }
-
-                if ( frame != nextFrame )
-                {
-                    // The blend weight is the fractional part: at 4.3 frame 4 blends toward
-                    // frame 5 with weight 0.3.
+                    // Frame f blends toward f + 1 in either direction, weighted by the fractional
+                    // part: at 4.3 frame 4 blends toward frame 5 with weight 0.3. A whole-number
+                    // time needs no blend.
+                    int nextFrame = frame + 1;
                     // When speed is positive at the last frame, nextFrame is Count, so the
                     // method's debug check fails.
                     animation.CopyAbsoluteBoneTransformsTo( model, nextTransforms, nextFrame );
