@@ -65,8 +65,9 @@ namespace Tests
                 game.GoTo(menu);
                 menu.itemSelected = 1;
 
+                // The press that opens a screen, held on past the fade, does not leave it.
                 game.Press(Keys.Down);
-                game.Press(Keys.Space);
+                game.Hold(Keys.Space);
                 Assert.Same(GameState_HiScores.GetInstance(game), game.State);
                 game.Render();
                 game.Press(Keys.Space);
@@ -74,7 +75,7 @@ namespace Tests
 
                 game.Press(Keys.Down);
                 game.Press(Keys.Down);
-                game.Press(Keys.Space);
+                game.Hold(Keys.Space);
                 Assert.Same(GameState_Credits.GetInstance(game), game.State);
                 game.Render();
                 game.Press(Keys.Space);
@@ -100,7 +101,7 @@ namespace Tests
                 game.NewRound(0);
                 game.StepUntilReady(game.PlayerList[0]);
 
-                game.Press(Keys.Enter);
+                game.Hold(Keys.Enter);
                 Assert.Same(GameState_Paused.GetInstance(game), game.State);
                 game.Render();
                 game.Press(Keys.Down);

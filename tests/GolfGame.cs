@@ -86,6 +86,17 @@ namespace Tests
         }
 
         /// <summary>
+        /// Holds a key through the fade that follows and a second after it, then lets go.
+        /// </summary>
+        public void Hold(Microsoft.Xna.Framework.Input.Keys key)
+        {
+            TestGames.Hold(key);
+            Step(120);
+            TestGames.Hold();
+            Step();
+        }
+
+        /// <summary>
         /// Changes screen and steps through the fade.
         /// </summary>
         public void GoTo(GameState state)

@@ -103,6 +103,7 @@ namespace MyZalsatoGame
                                 this.game.RefreshHighScores(player);
                             }
                             GameState_Menu.GetInstance(game).itemSelected = 1;
+                            GameState_HiScores.GetInstance(game).pgps[(int)index] = GamePad.GetState(index);
                             saveTimer = 100;
                         }
                     }

@@ -13,6 +13,11 @@ namespace MyZalsatoGame
     {
         private static GameState_Credits instance;
         private Texture2D credits;
+        /// <summary>
+        /// Each pad's state from the last frame, so a button acts only when it is first pressed.
+        /// The menu stores here the pad state of the press that opened this screen.
+        /// </summary>
+        public GamePadState[] pgps = new GamePadState[4];
 
         public static GameState_Credits GetInstance(Game1 game)
         {
@@ -37,15 +42,18 @@ namespace MyZalsatoGame
             // Pads One to Four are all checked; A, B or Start on any of them goes back.
             for (PlayerIndex i = PlayerIndex.One; !(i > PlayerIndex.Four); ++i)
             {
-                if (GamePad.GetState(i).Buttons.A == ButtonState.Pressed || GamePad.GetState(i).Buttons.B == ButtonState.Pressed || GamePad.GetState(i).Buttons.Start == ButtonState.Pressed)
+                if (GamePad.GetState(i).Buttons.A == ButtonState.Pressed && pgps[(int)i].Buttons.A != ButtonState.Pressed
+                    || GamePad.GetState(i).Buttons.B == ButtonState.Pressed && pgps[(int)i].Buttons.B != ButtonState.Pressed
+                    || GamePad.GetState(i).Buttons.Start == ButtonState.Pressed && pgps[(int)i].Buttons.Start != ButtonState.Pressed)
                 {
-                    // The loop does not stop after a match, so pads that are still held this frame
+                    // The loop does not stop after a match, so pads pressed in the same frame
                     // change state again and replay the sound.
                     game.ChangeGameState(GameState_Menu.GetInstance(game));
                     // Set after the change so the menu opens with item 1 selected.
                     GameState_Menu.GetInstance(game).itemSelected = 1;
                     game.playSound("menu_BACK");
                 }
+                pgps[(int)i] = GamePad.GetState(i);
             }
             
         }

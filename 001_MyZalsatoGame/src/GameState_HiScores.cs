@@ -25,6 +25,11 @@ namespace MyZalsatoGame
         }
 
         private Texture2D hiScores;
+        /// <summary>
+        /// Each pad's state from the last frame, so a button acts only when it is first pressed.
+        /// The screen that opens this one stores here the pad state of the press that opened it.
+        /// </summary>
+        public GamePadState[] pgps = new GamePadState[4];
         
         /// <summary>
         /// Pictures keyed by player name, plus "Player1" to "Player4" for the four placeholder
@@ -101,14 +106,16 @@ namespace MyZalsatoGame
             // Every pad is polled, so any of the four controllers can leave the screen.
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
-                if (GamePad.GetState(i).Buttons.A == ButtonState.Pressed || GamePad.GetState(i).Buttons.B == ButtonState.Pressed
-                 || GamePad.GetState(i).Buttons.Start == ButtonState.Pressed)
+                if (GamePad.GetState(i).Buttons.A == ButtonState.Pressed && pgps[(int)i].Buttons.A != ButtonState.Pressed
+                 || GamePad.GetState(i).Buttons.B == ButtonState.Pressed && pgps[(int)i].Buttons.B != ButtonState.Pressed
+                 || GamePad.GetState(i).Buttons.Start == ButtonState.Pressed && pgps[(int)i].Buttons.Start != ButtonState.Pressed)
                 {
                     game.ChangeGameState(GameState_Menu.GetInstance(game));
                     // Set after the state change so the menu opens with item 1 selected.
                     GameState_Menu.GetInstance(game).itemSelected = 1;
                     game.playSound("menu_BACK");
                 }
+                pgps[(int)i] = GamePad.GetState(i);
             }
             
         }

@@ -132,10 +132,12 @@ namespace MyZalsatoGame {
 
                     case 2:
                         game.ChangeGameState(GameState_HiScores.GetInstance(game));
+                        GameState_HiScores.GetInstance(game).pgps[(int)game.MenuPlayer] = gps;
                         break;
 
                     case 3:
                         game.ChangeGameState(GameState_Credits.GetInstance(game));
+                        GameState_Credits.GetInstance(game).pgps[(int)game.MenuPlayer] = gps;
                         break;
                     case 4:
                         game.Exit();

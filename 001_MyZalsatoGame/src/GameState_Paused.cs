@@ -30,6 +30,11 @@ namespace MyZalsatoGame {
         /// because the instance is shared.
         /// </summary>
         public int selectedItem = 0; 
+        /// <summary>
+        /// Each pad's state from the last frame, so Start acts only when it is first pressed. The
+        /// player who pauses stores here the pad state of the press that opened this screen.
+        /// </summary>
+        public GamePadState[] pgps = new GamePadState[4];
         
         //Private constructor. Pass the required gameState in.
         private GameState_Paused(Game1 game) : base(game) { }
@@ -44,9 +49,9 @@ namespace MyZalsatoGame {
         public override void customUpdate(GameTime gameTime) {
             // Every one of the four pads is polled, so any player can control the pause menu.
             for (PlayerIndex index = PlayerIndex.One; index <= PlayerIndex.Four; ++index) {
-                // Only the current state is checked, not the change since the last frame, so a
-                // held button acts on every frame.
-                if (GamePad.GetState(index).Buttons.Start == ButtonState.Pressed) {
+                // Start is checked against the last frame, so the press that paused the game does
+                // not resume it while it is held.
+                if (GamePad.GetState(index).Buttons.Start == ButtonState.Pressed && pgps[(int)index].Buttons.Start != ButtonState.Pressed) {
                     game.ChangeGameState(GameState_Playing.GetInstance(game));
                     game.playSound("menu_BACK");
                 }
@@ -82,6 +87,7 @@ namespace MyZalsatoGame {
                     game.playSound("menu_OK");
 
                 }
+                pgps[(int)index] = GamePad.GetState(index);
             }
         
         }//Update

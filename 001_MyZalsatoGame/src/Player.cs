@@ -267,6 +267,7 @@ namespace MyZalsatoGame
                     {
                         Game1.INSTANCE.ChangeGameState(GameState_Paused.GetInstance(Game1.INSTANCE));
                         GameState_Paused.GetInstance(Game1.INSTANCE).selectedItem = 0;
+                        GameState_Paused.GetInstance(Game1.INSTANCE).pgps[(int)controllingPlayer] = gps;
                     }
 
 
