@@ -289,11 +289,6 @@ namespace MyZalsatoGame
                 Vector3 normalizedTorque = z_torque;
                 normalizedTorque.SafeNormalize();
 
-                CollisionShape shape = rigidBody.CollisionGroup.CollisionShapes[0];
-                // The normalized torque is also written as the body's rotation before the impulse
-                // is applied.
-                shape.CollisionGroup.RigidBody.Rotation = normalizedTorque;
-
                 rigidBody.ApplyTorqueImpulse(normalizedTorque);
             }
             else

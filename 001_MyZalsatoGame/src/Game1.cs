@@ -772,6 +772,10 @@ namespace MyZalsatoGame
 		//Signal that Content Loading is complete, allowing GameStates to change
         void createComponentsFinished(Task z_task, System.Exception z_exception)
         {
+            // A failed load stops the game here, with its cause, rather than going on without
+            // the content.
+            if (z_exception != null)
+                throw new InvalidOperationException("Loading the game failed.", z_exception);
 
             // Volatile, so the game thread sees the flag written by the thread-pool callback
             // without stale caching.

@@ -92,12 +92,13 @@ namespace MyZalsatoGame
                 if (splashAlpha > 0.0f)
                 {
                     // Counts down by elapsed milliseconds; at 60 fps about 16 per frame, so 1000
-                    // takes roughly one second.
-                    splashAlpha -= gameTime.ElapsedGameTime.Milliseconds;
+                    // takes roughly one second. It stops at zero, so the byte cast when drawing
+                    // never sees a negative value.
+                    splashAlpha = System.Math.Max(splashAlpha - gameTime.ElapsedGameTime.Milliseconds, 0.0f);
                 }
                 else
                 {
-                    // Clamped so the byte cast when drawing never sees a negative value.
+                    // The countdown above already stops at zero.
                     if (splashAlpha < 0.0f)
                         splashAlpha = 0.0f;
 

@@ -180,6 +180,9 @@ namespace MyZalsatoGame
                 collisionsThisSec++;
             }
             prevTouchingWood = currTouchingWood;
+            // Cleared once a frame; any GolfHoleBoundary contact in the next physics step sets it
+            // again, whatever other contacts that step reports.
+            currTouchingWood = false;
         }
 
         public override void customDraw(Effect z_effect, EffectParameter z_world, EffectParameter z_texture)
@@ -206,9 +209,6 @@ namespace MyZalsatoGame
 
         public override bool OnCollision(CollisionShape z_myShape, CollisionShape z_otherShape, ref Vector3 z_normal, IList<CollisionPoint> z_points, CollisionPoint z_maxCollisionPoint)
         {
-            // Reset before each contact check; only a GolfHoleBoundary contact sets it back to
-            // true.
-            currTouchingWood = false;
             Game.BgColour = Microsoft.Xna.Framework.Color.Beige;
             EntityPhysics ent = (EntityPhysics)z_otherShape.Tag;
             // Touching the ground or an out-of-play entity resets the ball, but the method goes on

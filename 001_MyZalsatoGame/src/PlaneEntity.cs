@@ -40,7 +40,7 @@ namespace MyZalsatoGame {
             CollisionShapes.Add(planeCollider);
 
             //Create a plane with a normal facing up, and the orgin is at the center of the plane
-            float distanceFromOrigin = Vector3.Distance(Vector3.Zero, startPosition);
+            float distanceFromOrigin = Math.Abs(startPosition.Y);
             // The normal is always up, so a plane placed at any position stays horizontal.
             planeCollider.Normal = Vector3.Up;
 

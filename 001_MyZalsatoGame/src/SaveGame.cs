@@ -129,17 +129,18 @@ namespace MyZalsatoGame
             try
             {
                 // get container
-                StorageContainer container = storageDevice.OpenContainer("Avatar Mini-Putt Challenge Save Data");
-
-                // open file
-                string fullPath = Path.Combine(container.Path, "AMPC");
-                // FileMode.Create replaces any existing file, so each save writes the whole table.
-                FileStream stream = File.Open(fullPath, FileMode.Create);
-                XmlSerializer serializer = new XmlSerializer(typeof(GameData));
-                serializer.Serialize(stream, gameData);
-                stream.Close();
-
-                container.Dispose();
+                using (StorageContainer container = storageDevice.OpenContainer("Avatar Mini-Putt Challenge Save Data"))
+                {
+                    // open file
+                    string fullPath = Path.Combine(container.Path, "AMPC");
+                    // FileMode.Create replaces any existing file, so each save writes the whole
+                    // table.
+                    using (FileStream stream = File.Open(fullPath, FileMode.Create))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(GameData));
+                        serializer.Serialize(stream, gameData);
+                    }
+                }
 
                 // Pictures are saved only after the XML has been written.
                 GameState_HiScores.GetInstance(game).SaveHighScorePictures();
@@ -212,10 +213,11 @@ namespace MyZalsatoGame
                 // A missing file is not an error. A default table is built instead.
                 if (File.Exists(fullPath))
                 {
-                    FileStream stream = File.Open(fullPath, FileMode.Open);
-                    XmlSerializer serializer = new XmlSerializer(typeof(GameData));
-                    gameData = (SaveGame.GameData)serializer.Deserialize(stream);
-                    stream.Close();
+                    using (FileStream stream = File.Open(fullPath, FileMode.Open))
+                    {
+                        XmlSerializer serializer = new XmlSerializer(typeof(GameData));
+                        gameData = (SaveGame.GameData)serializer.Deserialize(stream);
+                    }
                 }
                 else
                 {

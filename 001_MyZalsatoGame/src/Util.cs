@@ -47,7 +47,7 @@ namespace MyZalsatoGame
         {
             float dotprod = Vector3.Dot(first, second);
             float lenthProd = first.Length() * second.Length();
-            return (System.Math.Acos(dotprod / lenthProd));
+            return (System.Math.Acos(MathHelper.Clamp(dotprod / lenthProd, -1.0f, 1.0f)));
         }
 
         public static void SaveImage(Texture2D Pic, string Place)
@@ -57,7 +57,7 @@ namespace MyZalsatoGame
             byte[] myImageData = new byte[4 * Pic.Width * Pic.Height];
             Pic.GetData<byte>(myImageData);
 
-            StorageContainer container = storageDevice.OpenContainer("Avatar Mini-Putt Challenge Save Data");
+            using StorageContainer container = storageDevice.OpenContainer("Avatar Mini-Putt Challenge Save Data");
             string filename = System.IO.Path.Combine(container.Path, Place);
             // OpenOrCreate does not truncate, so a shorter write over a longer file leaves old
             // bytes at the end.
@@ -69,14 +69,13 @@ namespace MyZalsatoGame
                 writer.Close();
                 sw.Close();
             }
-            container.Dispose(); 
         }
 
         //Loads the Image given by filename and returns it as a Texture2D
         public static Texture2D LoadImage(string filename)
         {
             StorageDevice storageDevice = Game1.INSTANCE.SaveGame.StorageDevice;
-            StorageContainer container = storageDevice.OpenContainer("Avatar Mini-Putt Challenge Save Data");
+            using StorageContainer container = storageDevice.OpenContainer("Avatar Mini-Putt Challenge Save Data");
             string file = System.IO.Path.Combine(container.Path, filename);
             if (System.IO.File.Exists(file))
             {
@@ -89,13 +88,11 @@ namespace MyZalsatoGame
                     byte[] data = reader.ReadBytes(64 * 64 * 4);
                     Texture2D toreturn = new Texture2D(Game1.INSTANCE.GraphicsDevice, 64, 64);
                     toreturn.SetData<byte>(data);
-                    container.Dispose();
                     return toreturn;
                 }
             }
             else
             {
-                container.Dispose();
                 // When no file exists the shared fallback texture is returned, not a new one.
                 return Game1.INSTANCE.un;
             }

@@ -258,7 +258,7 @@ namespace Zalsato_Physics_Issue {
                 basicEffect.Begin();
                 foreach (EffectPass effectPass in basicEffect.CurrentTechnique.Passes) {
                     effectPass.Begin();
-                    GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, 12);
+                    GraphicsDevice.DrawPrimitives(PrimitiveType.TriangleList, 0, 4);
                     effectPass.End();
                 }
                 basicEffect.End();
