@@ -59,6 +59,13 @@ namespace Tests
                     once.Update(TestGames.Frame(1));
                     Assert.Equal(3, once.Frame);
                     Assert.Equal(0, once.Speed);
+
+                    // A looping animation of no length stays on its first frame.
+                    Animation still = Slide();
+                    still.Duration = TimeSpan.Zero;
+                    Animator pose = new Animator(model, still);
+                    Assert.True(System.Threading.Tasks.Task.Run(() => pose.Update(TestGames.Frame(0.25))).Wait(5000));
+                    Assert.Equal(0, pose.Frame);
                 }
             });
         }

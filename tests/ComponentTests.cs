@@ -34,11 +34,19 @@ namespace Tests
 
         private class Keyed : KeyedCompositeGameComponent<string, Child>
         {
+            public Child Loaded;
+
             public Keyed(Game game) : base(game) { }
 
             protected override string GetKeyForItem(Child item)
             {
                 return item.Name;
+            }
+
+            protected override void LoadContent()
+            {
+                if (Loaded != null)
+                    Components.Add(Loaded);
             }
         }
 
@@ -79,14 +87,15 @@ namespace Tests
                 using (Game game = new Game())
                 {
                     List<string> log = new List<string>();
-                    Keyed keyed = new Keyed(game);
+                    // A child added in LoadContent, which Initialize calls, is initialized too.
+                    Keyed keyed = new Keyed(game) { Loaded = new Child(game, "w", log) { UpdateOrder = 9 } };
                     keyed.Initialize();
                     keyed.Components.Add(new Child(game, "x", log) { UpdateOrder = 5 });
                     keyed.Components.Add(new Child(game, "y", log));
 
                     Assert.Equal(5, keyed.Components["x"].UpdateOrder);
                     keyed.Update(TestGames.Frame(0));
-                    Assert.Equal(new[] { "init x", "init y", "y", "x" }, log);
+                    Assert.Equal(new[] { "init w", "init x", "init y", "y", "x", "w" }, log);
 
                     log.Clear();
                     keyed.Components.Clear();

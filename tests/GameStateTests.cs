@@ -107,14 +107,15 @@ namespace Tests
                     Assert.Same(screen.Content, game.GetContent(false));
                     Assert.Same(screen.Services, game.GetServiceProvider());
 
-                    Assert.Throws<GameServiceAlreadyExistsException>(() => game.AddService<IScore>(new Score()));
+                    // The message names the service's type.
+                    Assert.Contains(typeof(IScore).FullName, Assert.Throws<GameServiceAlreadyExistsException>(() => game.AddService<IScore>(new Score())).Message);
                     game.RemoveService<IScore>(true);
                     Score local = new Score();
                     game.AddService<IScore>(local);
                     Assert.Same(local, screen.Services.GetService(typeof(IScore)));
                     Assert.Null(game.Services.GetService(typeof(IScore)));
                     game.RemoveService<IScore>();
-                    Assert.Throws<GameServiceNotFoundException>(() => game.GetService<IScore>());
+                    Assert.Contains(typeof(IScore).FullName, Assert.Throws<GameServiceNotFoundException>(() => game.GetService<IScore>()).Message);
                 }
             });
         }

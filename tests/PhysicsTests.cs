@@ -49,6 +49,30 @@ namespace Tests
         }
 
         [Fact]
+        public void BoxesApartAcrossTwoSkewEdgesDoNotTouch()
+        {
+            GameThread.Run(() =>
+            {
+                using (PhysicsScene scene = new PhysicsScene())
+                {
+                    // The second box, turned 20 degrees about the diagonal of the first's top
+                    // front edge, faces it with an edge 0.2 away along that diagonal: more than
+                    // the tolerance of 0.1, though every face axis overlaps.
+                    CollisionShape first = scene.Static(Vector3.Zero, new CollisionBox { Extents = Vector3.One });
+                    Vector3 diagonal = Vector3.Normalize(new Vector3(0, 1, 1));
+                    RigidBody second = scene.Body(Vector3.Zero, new CollisionBox { Extents = Vector3.One });
+                    Vector3 position = new Vector3(0, 2, 2) + diagonal * 0.2f;
+                    Matrix orientation = Matrix.CreateFromAxisAngle(diagonal, MathHelper.ToRadians(20));
+                    second.UpdateTransform(ref position, ref orientation);
+                    second.Acceleration = Vector3.Zero;
+
+                    scene.Run(1 / 60.0);
+                    Assert.DoesNotContain(first, scene.Touched);
+                }
+            });
+        }
+
+        [Fact]
         public void ACallbackReturningFalseLetsTheSpherePassThrough()
         {
             GameThread.Run(() =>

@@ -26,7 +26,8 @@ namespace Tests
                 using (Game game = new Game())
                 {
                     ViewpointComponent viewpoint = new ViewpointComponent(game);
-                    LookAtCamera camera = new LookAtCamera(game, "Look", new Target { Position = new Vector3(10, 0, 0) });
+                    Target target = new Target { Position = new Vector3(10, 0, 0) };
+                    LookAtCamera camera = new LookAtCamera(game, "Look", target);
                     camera.Position = new Vector3(0, 0, 30);
                     viewpoint.Cameras.Add(camera);
                     viewpoint.Initialize();
@@ -37,6 +38,12 @@ namespace Tests
                     Matrix expected = Matrix.CreateLookAt(camera.Position, new Vector3(10, 0, 0), Vector3.Up);
                     AssertClose(expected, camera.View);
                     Assert.True(camera.Projection.M11 > 0 && Math.Abs(camera.Projection.M34 + 1) < 1e-5f);
+
+                    // A target straight above gives no direction to turn to: the camera keeps its
+                    // last one.
+                    target.Position = camera.Position + new Vector3(0, 20, 0);
+                    viewpoint.Update(TestGames.Frame(1 / 60.0));
+                    AssertClose(expected, camera.View);
                 }
             });
         }
@@ -69,6 +76,10 @@ namespace Tests
                     Assert.Equal(Matrix.Identity, first.View);
 
                     Assert.Throws<ArgumentException>(() => viewpoint.Cameras.Add(new StaticCamera(game, "First")));
+
+                    // A removed camera is no longer the active one.
+                    viewpoint.Cameras.Remove(first);
+                    Assert.Null(viewpoint.ActiveCamera);
                 }
             });
         }

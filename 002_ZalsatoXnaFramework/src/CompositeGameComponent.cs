@@ -64,10 +64,10 @@ namespace Zalsato.Xna.Framework
                 notYetInitialized[0].Initialize();
                 notYetInitialized.RemoveAt(0);
             }
-            base.Initialize();
-            // Set after base.Initialize. From then on, newly added children are initialized at
-            // once in OnComponentAdded.
+            // Set before base.Initialize, which calls LoadContent. From then on, newly added
+            // children are initialized at once in OnComponentAdded.
             initialized = true;
+            base.Initialize();
         }
 
         public override void Update(GameTime gameTime)

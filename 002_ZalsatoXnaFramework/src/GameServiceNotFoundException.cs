@@ -27,7 +27,7 @@ namespace Zalsato.Xna.Framework
             {
                 // Used as a composite format string, so any "{0}" in it receives the service
                 // type's full name.
-                return "Resources.GameServiceNotFound";
+                return "No service of type {0} was found.";
             }
         }
     }

@@ -95,11 +95,12 @@ namespace Zalsato.Xna.Framework
                 this.notYetInitialized.RemoveAt(0);
             }
 
-            base.Initialize();
-
-            // Set last. Children added before this point are queued; children added after it are
-            // initialized as soon as they are added.
+            // Set before base.Initialize, which calls LoadContent. Children added before this
+            // point are queued; children added after it, in LoadContent too, are initialized as
+            // soon as they are added.
             this.initialized = true;
+
+            base.Initialize();
         }
 
         /// <summary>

@@ -175,10 +175,10 @@ namespace Zalsato.Xna.Framework.GameState
                 this.currentScreen.Enter(new GameTime(TimeSpan.Zero, TimeSpan.Zero), ref screen);
             }
 
-            base.Initialize();
-            // Set last so screens added from here on are initialized straight away instead of
-            // queued.
+            // Set before base.Initialize, which calls LoadContent, so screens added from here on
+            // are initialized straight away instead of queued.
             this.initialized = true;
+            base.Initialize();
         }
 
         /// <summary>

@@ -75,6 +75,7 @@ namespace Zalsato.Xna.Framework.GameState {
             while (updateableScreens.Count > 0) {
                 GameScreen2 gameScreen = updateableScreens[updateableScreens.Count - 1];
                 updateableScreens.RemoveAt(updateableScreens.Count - 1);
+                activeScreen = gameScreen;
                 // New screens load content and enter on their first update, before their
                 // transition is queried.
                 if (gameScreen.IsNew) {
@@ -82,7 +83,6 @@ namespace Zalsato.Xna.Framework.GameState {
                     gameScreen.Enter(gameTime, true);
                     gameScreen.IsNew = false;
                 }
-                activeScreen = gameScreen;
                 switch (gameScreen.GetTransition(gameTime)) {
                     case GameScreenState.Active:
                         if (gameScreen.Enabled) {

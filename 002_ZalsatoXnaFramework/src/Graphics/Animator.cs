@@ -111,7 +111,12 @@ namespace Zalsato.Xna.Framework.Graphics
                     break;
 
                 case AnimationCycle.Loop:
-                    // A zero duration makes these loops never end when time is outside the range.
+                    // A zero duration has only the time zero; subtracting it would never end.
+                    if ( animation.Duration == TimeSpan.Zero )
+                    {
+                        time = TimeSpan.Zero;
+                    }
+
                     while ( time < TimeSpan.Zero )
                     {
                         time += animation.Duration;

@@ -47,8 +47,9 @@ namespace Zalsato.Xna.Framework.Graphics
             this.diffuseColor = from.diffuseColor;
             this.specularColor = from.specularColor;
 
-            diffuseColorEffectParameter.SetValue(diffuseColor);
-            specularColorEffectParameter.SetValue(specularColor);
+            // A disabled light gives the shader zero colors, as the Enabled setter does.
+            diffuseColorEffectParameter.SetValue(enabled ? diffuseColor : Vector3.Zero);
+            specularColorEffectParameter.SetValue(enabled ? specularColor : Vector3.Zero);
         }
 
         /// <summary>

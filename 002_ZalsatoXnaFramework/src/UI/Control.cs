@@ -70,7 +70,7 @@ namespace Zalsato.Xna.Framework.UI
                 {
                     parent = value;
                     // For a docked control this snaps it to the new parent's edges. For an
-                    // anchored one, the offsets come from the control's width and height compared
+                    // anchored one, the offsets come from the parent's width and height compared
                     // with the size passed in.
                     OnParentSized(ref size);
                 }
@@ -412,6 +412,10 @@ namespace Zalsato.Xna.Framework.UI
                 return;
             }
 
+            // A control taken out of its parent has nothing to follow.
+            if (parent == null)
+                return;
+
             Point offset = Point.Zero;
             Size delta = Size.Empty;
 
@@ -421,11 +425,11 @@ namespace Zalsato.Xna.Framework.UI
             {
                 if ((anchor & AnchorStyle.Left) == 0)
                 {
-                    offset.X = Width - oldSize.Width;
+                    offset.X = parent.Width - oldSize.Width;
                 }
                 else
                 {
-                    delta.Width = Width - oldSize.Width;
+                    delta.Width = parent.Width - oldSize.Width;
                 }
             }
 
@@ -433,11 +437,11 @@ namespace Zalsato.Xna.Framework.UI
             {
                 if ((anchor & AnchorStyle.Top) == 0)
                 {
-                    offset.Y = Height - oldSize.Height;
+                    offset.Y = parent.Height - oldSize.Height;
                 }
                 else
                 {
-                    delta.Height = Height - oldSize.Height;
+                    delta.Height = parent.Height - oldSize.Height;
                 }
             }
 
@@ -447,7 +451,7 @@ namespace Zalsato.Xna.Framework.UI
             // The arithmetic shift on a negative value rounds down.
             if ((anchor & AnchorStyle.Left) == 0 && (anchor & AnchorStyle.Right) == 0)
             {
-                int num = Width - oldSize.Width;
+                int num = parent.Width - oldSize.Width;
                 if (Width % 2 != 0 && num != 0)
                 {
                     num += num / Math.Abs(num);
@@ -458,7 +462,7 @@ namespace Zalsato.Xna.Framework.UI
             // This is the same centring rule applied vertically.
             if ((anchor & AnchorStyle.Top) == 0 && (anchor & AnchorStyle.Bottom) == 0)
             {
-                int num = Height - oldSize.Height;
+                int num = parent.Height - oldSize.Height;
                 if (Height % 2 != 0 && num != 0)
                 {
                     num += num / Math.Abs(num);
@@ -631,10 +635,10 @@ namespace Zalsato.Xna.Framework.UI
             if (invalidate)
             {
                 // The target is rebuilt when it is missing or when its dimensions no longer match
-                // the back buffer. PreserveContents keeps the surface intact between renders.
+                // the control's. PreserveContents keeps the surface intact between renders.
                 if (renderTarget == null ||
-                    renderTarget.Width != GraphicsDevice.PresentationParameters.BackBufferWidth ||
-                    renderTarget.Height != GraphicsDevice.PresentationParameters.BackBufferHeight)
+                    renderTarget.Width != this.Width ||
+                    renderTarget.Height != this.Height)
                 {
                     if (texture != null) texture.Dispose();
                     if (renderTarget != null) renderTarget.Dispose();
@@ -817,7 +821,7 @@ namespace Zalsato.Xna.Framework.UI
                     case ImageLayout.Stretch:
                         uiService.SpriteBatch.Draw(image,
                         GetAlignmentRectangle(ref renderArea, ref skinMargin, ContentAlignment.MiddleCenter),
-                        GetAlignmentRectangle(ref skinRectangle, ref skinMargin, ContentAlignment.MiddleCenter),
+                        null,
                         Color.White);
                         break;
                     case ImageLayout.Tile:

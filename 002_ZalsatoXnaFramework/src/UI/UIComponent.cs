@@ -32,10 +32,13 @@ namespace Zalsato.Xna.Framework.UI {
         protected override void Dispose(bool disposing) {
             if (disposing) {
                 lock (this) {
-                    // Unregisters only if this instance is the registered IUIService, leaving
-                    // another component's registration in place.
+                    // Unregisters each service only if this instance is the one registered,
+                    // leaving another component's registration in place.
                     if (Game.GetService<IUIService>(false) == this) {
                         Game.RemoveService<IUIService>();
+                    }
+                    if (Game.GetService<IInternalUIService>(false) == this) {
+                        Game.RemoveService<IInternalUIService>();
                     }
                 }
             }
@@ -84,10 +87,11 @@ namespace Zalsato.Xna.Framework.UI {
                 notYetInitialized.RemoveAt(0);
             }
 
-            base.Initialize();
-            // Set only after the queue drains. Controls added while it drains join the queue and
-            // are picked up by the while loop.
+            // Set only after the queue drains, and before base.Initialize, which calls
+            // LoadContent. Controls added while it drains join the queue and are picked up by the
+            // while loop.
             initialized = true;
+            base.Initialize();
         }
         #endregion
 

@@ -210,6 +210,10 @@ namespace Zalsato.Xna.Framework.Viewpoint
 			}
 
 			e.Item.EnabledChanged -= cameraEnabledChangedEventHandler;
+
+			// A removed camera is no longer active or updated.
+			if (Object.ReferenceEquals(this.activeCamera, e.Item))
+				this.activeCamera = null;
 		}
 
 		void OnCameraEnabledChanged(Object sender, EventArgs e)

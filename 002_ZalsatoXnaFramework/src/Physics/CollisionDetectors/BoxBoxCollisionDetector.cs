@@ -14,9 +14,9 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
         #region Static Methods
 
         /// <summary>
-        /// Returns true only when the boxes are separated along the axis beyond the tolerance. On
-        /// false, axis and depth are normalized to unit length, except for a near-zero axis, which
-        /// is left as is.
+        /// Returns true only when the boxes are separated along the axis beyond the tolerance. Axis
+        /// and depth are normalized to unit length, except for a near-zero axis, which is left as
+        /// is.
         /// </summary>
         private static bool GetPenetrationDepth(
             CollisionBox box0,
@@ -75,20 +75,18 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
                     (axis.Z * box1.Orientation.M33))))) -
                 System.Math.Abs(distance);
 
-            // This compares the raw, unnormalized depth, so the tolerance scales with the axis
-            // length for cross-product axes.
-            if (depth < -(collisionTolerance + 0.000001f))
-            {
-                return true;
-            }
-
             // Dividing by the length turns the depth into world units, so depths from different
-            // axes can be compared with each other.
+            // axes can be compared with each other and with the tolerance.
             float length = 1.0f / (float)System.Math.Sqrt(axisLengthSquared);
             axis.X *= length;
             axis.Y *= length;
             axis.Z *= length;
             depth *= length;
+
+            if (depth < -(collisionTolerance + 0.000001f))
+            {
+                return true;
+            }
 
             return false;
         }

@@ -42,14 +42,16 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
             Matrix targetOrientation = Matrix.Identity;
             callback.GetTransform(ref targetPosition, ref targetOrientation);
 
-            // Build camera orientation
-            Orientation.Forward = Vector3.Normalize(targetPosition - Position);
-            // If Forward is parallel to CameraUp, or the target sits at Position, the
-            // normalization gives NaN components.
-            Orientation.Right = Vector3.Normalize(Vector3.Cross(Orientation.Forward, CameraUp));
-            // No normalization is needed here, because Right and Forward are perpendicular unit
-            // vectors.
-            Orientation.Up = Vector3.Cross(Orientation.Right, Orientation.Forward);
+            // Build camera orientation. A target straight above or below the camera, or at its
+            // position, gives no Right vector, so the last orientation is kept.
+            if (Vector3.Cross(targetPosition - Position, CameraUp) != Vector3.Zero)
+            {
+                Orientation.Forward = Vector3.Normalize(targetPosition - Position);
+                Orientation.Right = Vector3.Normalize(Vector3.Cross(Orientation.Forward, CameraUp));
+                // No normalization is needed here, because Right and Forward are perpendicular
+                // unit vectors.
+                Orientation.Up = Vector3.Cross(Orientation.Right, Orientation.Forward);
+            }
 
             base.Update(gameTime);
         }
