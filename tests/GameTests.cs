@@ -67,7 +67,7 @@ namespace Tests
 
                 // The press that opens a screen, held on past the fade, does not leave it.
                 game.Press(Keys.Down);
-                game.Hold(Keys.Space);
+                game.Press(Keys.Space, 120);
                 Assert.Same(GameState_HiScores.GetInstance(game), game.State);
                 game.Render();
                 game.Press(Keys.Space);
@@ -75,7 +75,7 @@ namespace Tests
 
                 game.Press(Keys.Down);
                 game.Press(Keys.Down);
-                game.Hold(Keys.Space);
+                game.Press(Keys.Space, 120);
                 Assert.Same(GameState_Credits.GetInstance(game), game.State);
                 game.Render();
                 game.Press(Keys.Space);
@@ -101,7 +101,7 @@ namespace Tests
                 game.NewRound(0);
                 game.StepUntilReady(game.PlayerList[0]);
 
-                game.Hold(Keys.Enter);
+                game.Press(Keys.Enter, 120);
                 Assert.Same(GameState_Paused.GetInstance(game), game.State);
                 game.Render();
                 game.Press(Keys.Down);

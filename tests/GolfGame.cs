@@ -75,25 +75,15 @@ namespace Tests
         }
 
         /// <summary>
-        /// Holds a key for one frame, then lets go and steps through any fade that follows.
+        /// Holds a key for the given frames, one by default, then lets go and steps through any
+        /// fade that follows.
         /// </summary>
-        public void Press(Microsoft.Xna.Framework.Input.Keys key)
+        public void Press(Microsoft.Xna.Framework.Input.Keys key, int frames = 1)
         {
             TestGames.Hold(key);
-            Step();
+            Step(frames);
             TestGames.Hold();
             Step(60);
-        }
-
-        /// <summary>
-        /// Holds a key through the fade that follows and a second after it, then lets go.
-        /// </summary>
-        public void Hold(Microsoft.Xna.Framework.Input.Keys key)
-        {
-            TestGames.Hold(key);
-            Step(120);
-            TestGames.Hold();
-            Step();
         }
 
         /// <summary>
