@@ -1183,28 +1183,28 @@ namespace MyZalsatoGame
 			//MAIN MENUS == LookAt Camera
 			if (currentState is GameState_BetweenHoles)
 			{
-				((LookAtCamera)viewpoint.Cameras[LOOKAT_CAMERA_NAME]).Enabled = true;
+				viewpoint.Cameras[LOOKAT_CAMERA_NAME].Enabled = true;
 			}
 			//"Gameplay State"       chase the ball around
 			else if (currentState is GameState_Playing)
             {
 				if (GameState_Playing.GetInstance(this).ActivePlayer == null)
 				{
-					((LookAtCamera)viewpoint.Cameras[LOOKAT_CAMERA_NAME]).Enabled = true;
+					viewpoint.Cameras[LOOKAT_CAMERA_NAME].Enabled = true;
 				}
 				else if (GameState_Playing.GetInstance(this).ActivePlayer.GolfBall.getGolfBallState() != GolfBallState.READY && !(GameState_Playing.GetInstance(this).lolTimer > 0))
                 {
-                    ((ChaseCamera)viewpoint.Cameras[CHASE_CAMERA_NAME]).Enabled = true;
+                    viewpoint.Cameras[CHASE_CAMERA_NAME].Enabled = true;
                 }
                 else
                 {
-                    ((LookAtCamera)viewpoint.Cameras[LOOKAT_CAMERA_NAME]).Enabled = true;
+                    viewpoint.Cameras[LOOKAT_CAMERA_NAME].Enabled = true;
                 }
 
             }
             else
             {
-				((LookAtCamera)viewpoint.Cameras[LOOKAT_CAMERA_NAME]).Enabled = true;
+				viewpoint.Cameras[LOOKAT_CAMERA_NAME].Enabled = true;
             }
 
 			// Positions are set only while there is an active player. Otherwise the cameras keep

@@ -34,7 +34,7 @@ namespace MyZalsatoGame
 
         public override void customUpdate(GameTime gameTime)
         {
-            Game1.INSTANCE.Viewpoint.Cameras["Look At Camera"].Enabled = true;
+            Game1.INSTANCE.Viewpoint.Cameras[Game1.LOOKAT_CAMERA_NAME].Enabled = true;
             
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {

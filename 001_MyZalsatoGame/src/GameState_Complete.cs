@@ -58,7 +58,7 @@ namespace MyZalsatoGame
 
         public override void customUpdate(GameTime gameTime)
         {
-            Game1.INSTANCE.Viewpoint.Cameras["Look At Camera"].Enabled = true;
+            Game1.INSTANCE.Viewpoint.Cameras[Game1.LOOKAT_CAMERA_NAME].Enabled = true;
 
             // On completion, play moves to the high-score screen and the flag and timer reset, so
             // the next visit starts out waiting for input.

@@ -38,7 +38,7 @@ namespace MyZalsatoGame
 
         public override void  customUpdate(GameTime gameTime)
         {
-            Game1.INSTANCE.Viewpoint.Cameras["Look At Camera"].Enabled = true;
+            Game1.INSTANCE.Viewpoint.Cameras[Game1.LOOKAT_CAMERA_NAME].Enabled = true;
             // Pads One to Four are all checked; A, B or Start on any of them goes back.
             for (PlayerIndex i = PlayerIndex.One; !(i > PlayerIndex.Four); ++i)
             {

@@ -101,7 +101,7 @@ namespace MyZalsatoGame
 
         public override void customUpdate(GameTime gameTime)
         {
-            Game1.INSTANCE.Viewpoint.Cameras["Look At Camera"].Enabled = true;
+            Game1.INSTANCE.Viewpoint.Cameras[Game1.LOOKAT_CAMERA_NAME].Enabled = true;
 
             // Every pad is polled, so any of the four controllers can leave the screen.
             for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)

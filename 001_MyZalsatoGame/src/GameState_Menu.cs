@@ -67,7 +67,7 @@ namespace MyZalsatoGame {
             if (guestAlpha > 0) guestAlpha -= 4;
             if (guestAlpha < 0) guestAlpha = 0;
 
-            Game1.INSTANCE.Viewpoint.Cameras["Look At Camera"].Enabled = true;
+            Game1.INSTANCE.Viewpoint.Cameras[Game1.LOOKAT_CAMERA_NAME].Enabled = true;
 
             // No player is in a game while the main menu is showing.
             game.PlayerList[0].inGame = false;

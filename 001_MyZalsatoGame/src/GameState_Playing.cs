@@ -77,7 +77,7 @@ namespace MyZalsatoGame
         public override void customUpdate(GameTime gameTime)
         {
             // The chase camera is enabled again every frame.
-            Game1.INSTANCE.Viewpoint.Cameras["Chase Camera"].Enabled = true;
+            Game1.INSTANCE.Viewpoint.Cameras[Game1.CHASE_CAMERA_NAME].Enabled = true;
 
             //
             // Save where the golfball is (for restoring game state)

@@ -88,7 +88,7 @@ namespace MyZalsatoGame
                     game.IsFixedTimeStep = true;
                 }
 
-                Game1.INSTANCE.Viewpoint.Cameras["Look At Camera"].Enabled = true;
+                Game1.INSTANCE.Viewpoint.Cameras[Game1.LOOKAT_CAMERA_NAME].Enabled = true;
                 if (splashAlpha > 0.0f)
                 {
                     // Counts down by elapsed milliseconds; at 60 fps about 16 per frame, so 1000

@@ -245,10 +245,10 @@ namespace MyZalsatoGame
 
             if (golfBall.getGolfBallState() == GolfBallState.READY)
             {
-                Game1.INSTANCE.Viewpoint.Cameras["Look At Camera"].Enabled = true;
+                Game1.INSTANCE.Viewpoint.Cameras[Game1.LOOKAT_CAMERA_NAME].Enabled = true;
                 Teleport(golfBall.Position);
             }
-            else Game1.INSTANCE.Viewpoint.Cameras["Chase Camera"].Enabled = true;
+            else Game1.INSTANCE.Viewpoint.Cameras[Game1.CHASE_CAMERA_NAME].Enabled = true;
 
 
             if (delayTimer <= 0)
