@@ -655,10 +655,10 @@ namespace MyZalsatoGame
 
             // The loop sets the hole on whatever is in PlayerList at this point, so it must come
             // after the players are created.
-            foreach (Player playa in playerList)
+            foreach (Player player in playerList)
             {
 
-                playa.GolfHole = hole0;
+                player.GolfHole = hole0;
             }
 		}
 
@@ -1192,7 +1192,7 @@ namespace MyZalsatoGame
 				{
 					viewpoint.Cameras[LOOKAT_CAMERA_NAME].Enabled = true;
 				}
-				else if (GameState_Playing.GetInstance(this).ActivePlayer.GolfBall.getGolfBallState() != GolfBallState.READY && !(GameState_Playing.GetInstance(this).lolTimer > 0))
+				else if (GameState_Playing.GetInstance(this).ActivePlayer.GolfBall.getGolfBallState() != GolfBallState.READY && !(GameState_Playing.GetInstance(this).chaseCameraDelay > 0))
                 {
                     viewpoint.Cameras[CHASE_CAMERA_NAME].Enabled = true;
                 }

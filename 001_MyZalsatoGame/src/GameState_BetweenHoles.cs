@@ -45,7 +45,7 @@ namespace MyZalsatoGame
                     // also acting inside the playing state.
                     game.ChangeGameState(GameState_Playing.GetInstance(game));
                     GameState_Playing.GetInstance(game).ActivePlayer.pgps = GamePad.GetState(i);
-                    GameState_Playing.GetInstance(game).lolTimer = 250.0f;
+                    GameState_Playing.GetInstance(game).chaseCameraDelay = 250.0f;
                     GameState_Playing.GetInstance(game).ReallyPlayNextHole();
                     // Resets each player's sound flag for the new hole. Every entry must be
                     // non-null here.

@@ -65,7 +65,7 @@ namespace MyZalsatoGame
             currentHoleNumber = 0;
             player = Game1.INSTANCE.PlayerList[0];
         }
-        public float lolTimer = 0f;
+        public float chaseCameraDelay = 0f;
 
         public Vector3 lastGoodGolfBallPos = Vector3.Zero;
         public float lastGoodShotAngle_Deg = 0;
@@ -91,8 +91,8 @@ namespace MyZalsatoGame
             }
             // Countdown in milliseconds. Reset starts it at 500, so it reaches zero after about
             // half a second of game time.
-            if (lolTimer > 0)
-                lolTimer -= gameTime.ElapsedGameTime.Milliseconds;
+            if (chaseCameraDelay > 0)
+                chaseCameraDelay -= gameTime.ElapsedGameTime.Milliseconds;
 
 
             HandleUIConfig();
@@ -468,7 +468,7 @@ namespace MyZalsatoGame
                 player.GolfHole = Game1.INSTANCE.GolfHoleList[0];
                 player.soundPlayed = false;
             }
-            lolTimer = 500;
+            chaseCameraDelay = 500;
             player = Game1.INSTANCE.PlayerList[0];
 
         }
@@ -603,8 +603,7 @@ namespace MyZalsatoGame
             spriteBatch.DrawString(gameFont, "GAME             OVER: " + isGolfGameCompleted().ToString(), new Vector2(point.X + 5, point.Y + 305), TEXT_COLOR);
 
 
-            String heady = "H# P# State Par Strokes";
-            spriteBatch.DrawString(gameFont, heady.ToString(), new Vector2(point.X + 5, point.Y + 325), TEXT_COLOR);
+            spriteBatch.DrawString(gameFont, "H# P# State Par Strokes", new Vector2(point.X + 5, point.Y + 325), TEXT_COLOR);
 
             // Each hole adds one 20-pixel line per player, so the list grows by holes × players ×
             // 20 pixels.
@@ -618,13 +617,13 @@ namespace MyZalsatoGame
                     GolfHistory history = player.GolfHistoryList[i];
 
 
-                    String gogo = "" +
+                    String line = "" +
                         history.Number.ToString() + " " +
                         j.ToString() + " " +
                         history.PlayerState.ToString() + " " +
                         history.ParCount.ToString() + " " +
                         history.StrokeCount.ToString();
-                    spriteBatch.DrawString(gameFont, gogo.ToString(), new Vector2(point.X + 5, point.Y + y), TEXT_COLOR);
+                    spriteBatch.DrawString(gameFont, line, new Vector2(point.X + 5, point.Y + y), TEXT_COLOR);
 
                     y += 20;
                     j++;

@@ -43,7 +43,7 @@ namespace MyZalsatoGame
         /// Milliseconds left before the avatar models are refreshed; zero means no refresh is
         /// pending.
         /// </summary>
-        float pTimer = 0;
+        float avatarRefreshTimer = 0;
 
         int playersInGame = 0;
 
@@ -61,14 +61,14 @@ namespace MyZalsatoGame
             // While the system guide is open, the pads are not read and the previous states are
             // not updated, so the lobby stays frozen behind it.
             if (Guide.IsVisible) return;
-            if (pTimer > 0)
+            if (avatarRefreshTimer > 0)
             {
-                pTimer -= gameTime.ElapsedGameTime.Milliseconds;
+                avatarRefreshTimer -= gameTime.ElapsedGameTime.Milliseconds;
                 // Clamped to zero so the refresh runs once rather than every frame once the timer
                 // has gone negative.
-                if (pTimer <= 0)
+                if (avatarRefreshTimer <= 0)
                 {
-                    pTimer = 0;
+                    avatarRefreshTimer = 0;
                     game.PlayerList[0].RefreshAvatarModel();
                     game.PlayerList[1].RefreshAvatarModel();
                     game.PlayerList[2].RefreshAvatarModel();
@@ -177,7 +177,7 @@ namespace MyZalsatoGame
                     game.PlayerList[0].inGame = true;
                     // Delay before the avatar refresh after joining, so a newly shown avatar is
                     // reloaded once the join settles.
-                    pTimer = 300;
+                    avatarRefreshTimer = 300;
                 }
                 else
                 {
@@ -189,7 +189,7 @@ namespace MyZalsatoGame
                 if (!game.PlayerList[1].inGame)
                 {
                     game.PlayerList[1].inGame = true;
-                    pTimer = 300;
+                    avatarRefreshTimer = 300;
                 }
                 else
                 {
@@ -201,7 +201,7 @@ namespace MyZalsatoGame
                 if (!game.PlayerList[2].inGame)
                 {
                     game.PlayerList[2].inGame = true;
-                    pTimer = 300;
+                    avatarRefreshTimer = 300;
                 }
                 else
                 {
@@ -213,7 +213,7 @@ namespace MyZalsatoGame
                 if (!game.PlayerList[3].inGame)
                 {
                     game.PlayerList[3].inGame = true;
-                    pTimer = 300;
+                    avatarRefreshTimer = 300;
                 }
                 else
                 {
@@ -225,7 +225,7 @@ namespace MyZalsatoGame
         {
             // A longer delay before the refresh; the timer does not run while the guide is
             // visible, so the countdown begins after sign-in closes.
-            pTimer = 500;
+            avatarRefreshTimer = 500;
             // Offers up to four sign-in panes, with online-only profiles not required.
             Guide.ShowSignIn(4, false);
         }

@@ -135,11 +135,11 @@ namespace MyZalsatoGame
             
             // The enclosure is an axis-aligned box centred on EnclosurePos; only X and Z are
             // tested, height is ignored.
-            Vector3 tempPos = this.Player.GolfHole.EnclosurePos;
-            Vector3 tempDim = this.Player.GolfHole.EnclosureDimensions/2;
+            Vector3 enclosurePos = this.Player.GolfHole.EnclosurePos;
+            Vector3 enclosureHalfSize = this.Player.GolfHole.EnclosureDimensions/2;
             //check if out of bounds
-            if (Position.X > tempPos.X - tempDim.X && Position.X < tempPos.X + tempDim.X
-                && Position.Z > tempPos.Z - tempDim.Z && Position.Z < tempPos.Z + tempDim.Z)
+            if (Position.X > enclosurePos.X - enclosureHalfSize.X && Position.X < enclosurePos.X + enclosureHalfSize.X
+                && Position.Z > enclosurePos.Z - enclosureHalfSize.Z && Position.Z < enclosurePos.Z + enclosureHalfSize.Z)
                 { }
             else
             {

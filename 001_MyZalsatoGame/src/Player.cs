@@ -64,7 +64,7 @@ namespace MyZalsatoGame
 
         private float avatarHeight = 1.5f;
 
-        private float stupidTimer = 0;
+        private float shotCooldownTimer = 0;
 
 
         private float delayTimer = 0;
@@ -221,13 +221,13 @@ namespace MyZalsatoGame
             golfHistoryList = new List<GolfHistory>();
             for (int i = 0; i < Game.GolfHoleList.Count; i++)
             {
-                GolfHistory temp = new GolfHistory();
-                temp.Number = i;
-                temp.PlayerState = Player.State.READY;
-                temp.ParCount = Game.GolfHoleList[i].ParCount;
-                temp.StrokeCount = 0;
-                temp.PlayerName = PlayerName;
-                golfHistoryList.Add(temp);
+                GolfHistory history = new GolfHistory();
+                history.Number = i;
+                history.PlayerState = Player.State.READY;
+                history.ParCount = Game.GolfHoleList[i].ParCount;
+                history.StrokeCount = 0;
+                history.PlayerName = PlayerName;
+                golfHistoryList.Add(history);
             }
         }
 
@@ -253,9 +253,9 @@ namespace MyZalsatoGame
 
             if (delayTimer <= 0)
             {
-                if (stupidTimer > 0)
+                if (shotCooldownTimer > 0)
                 {
-                    stupidTimer -= gameTime.ElapsedGameTime.Milliseconds;
+                    shotCooldownTimer -= gameTime.ElapsedGameTime.Milliseconds;
                 }
                 else
                 {
@@ -323,7 +323,7 @@ namespace MyZalsatoGame
                     else
                         Game1.INSTANCE.playSound("hit_hard");
 
-                    stupidTimer = 500;
+                    shotCooldownTimer = 500;
                 }
             }
 
@@ -392,12 +392,12 @@ namespace MyZalsatoGame
                 bonesWorldSpace.Add(Matrix.Identity);
 
 
-            CustomAvatarAnimation.CustomAvatarAnimationData temp = Game1.INSTANCE.Content.Load<CustomAvatarAnimation.CustomAvatarAnimationData>("Animation/anim_idle");
-            customAnimations[(int)AnimationType.Idle] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(temp.Name, temp.Length, temp.Keyframes);
-            temp = Game1.INSTANCE.Content.Load<CustomAvatarAnimation.CustomAvatarAnimationData>("Animation/anim_putt");
-            customAnimations[(int)AnimationType.Swing] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(temp.Name, temp.Length, temp.Keyframes);
-            temp = Game1.INSTANCE.Content.Load<CustomAvatarAnimation.CustomAvatarAnimationData>("Animation/anim_done");
-            customAnimations[(int)AnimationType.EndSwing] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(temp.Name, temp.Length, temp.Keyframes);
+            CustomAvatarAnimation.CustomAvatarAnimationData animation = Game1.INSTANCE.Content.Load<CustomAvatarAnimation.CustomAvatarAnimationData>("Animation/anim_idle");
+            customAnimations[(int)AnimationType.Idle] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(animation.Name, animation.Length, animation.Keyframes);
+            animation = Game1.INSTANCE.Content.Load<CustomAvatarAnimation.CustomAvatarAnimationData>("Animation/anim_putt");
+            customAnimations[(int)AnimationType.Swing] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(animation.Name, animation.Length, animation.Keyframes);
+            animation = Game1.INSTANCE.Content.Load<CustomAvatarAnimation.CustomAvatarAnimationData>("Animation/anim_done");
+            customAnimations[(int)AnimationType.EndSwing] = new CustomAvatarAnimation.CustomAvatarAnimationPlayer(animation.Name, animation.Length, animation.Keyframes);
 
             CurrentAnimation = AnimationType.Idle;
         }

@@ -46,8 +46,8 @@ namespace MyZalsatoGame
         public static double AngleBetweenVectors(Vector3 first, Vector3 second)
         {
             float dotprod = Vector3.Dot(first, second);
-            float lenthProd = first.Length() * second.Length();
-            return (System.Math.Acos(MathHelper.Clamp(dotprod / lenthProd, -1.0f, 1.0f)));
+            float lengthProd = first.Length() * second.Length();
+            return (System.Math.Acos(MathHelper.Clamp(dotprod / lengthProd, -1.0f, 1.0f)));
         }
 
         public static void SaveImage(Texture2D Pic, string Place)
@@ -86,9 +86,9 @@ namespace MyZalsatoGame
                     // Reads exactly 64 by 64 by 4 bytes; the picture is assumed to have been saved
                     // at that size.
                     byte[] data = reader.ReadBytes(64 * 64 * 4);
-                    Texture2D toreturn = new Texture2D(Game1.INSTANCE.GraphicsDevice, 64, 64);
-                    toreturn.SetData<byte>(data);
-                    return toreturn;
+                    Texture2D texture = new Texture2D(Game1.INSTANCE.GraphicsDevice, 64, 64);
+                    texture.SetData<byte>(data);
+                    return texture;
                 }
             }
             else
