@@ -41,10 +41,8 @@ namespace MyZalsatoGame {
         /// entry.
         /// </summary>
         public CollisionShapeProperties() : base() {
-            // Int32.MaxValue has all 31 non-sign bits set. It equals DEFAULT_CATEGORY_FLAG and
-            // DEFAULT_COLLISION_FLAG.
-            CategoryFlag = Int32.MaxValue;
-            CollisionFlag = Int32.MaxValue;
+            CategoryFlag = DEFAULT_CATEGORY_FLAG;
+            CollisionFlag = DEFAULT_COLLISION_FLAG;
             DynamicFriction = DEFAULT_DYNAMIC_FRICTION;
             Extents = DEFAULT_EXTENTS;
             PlaneDistance = DEFAULT_PLANE_DISTANCE;
@@ -58,13 +56,9 @@ namespace MyZalsatoGame {
 
         public int CategoryFlag {
             get {
-                int value = (int)base[Key.CATEGORY_FLAG];
-
-                return value;
+                return (int)base[Key.CATEGORY_FLAG];
             }
             set {
-                int categoryFlag = value;
-
                 // Hashtable.Add throws on a key that already exists, so the old entry is removed
                 // first. Every setter follows this order.
                 if (ContainsKey(Key.CATEGORY_FLAG)) Remove(Key.CATEGORY_FLAG);
@@ -74,13 +68,9 @@ namespace MyZalsatoGame {
 
         public int CollisionFlag {
             get {
-                int value = (int)base[Key.COLLISION_FLAG];
-
-                return value;
+                return (int)base[Key.COLLISION_FLAG];
             }
             set {
-                int collisionFlag = value;
-
                 if (ContainsKey(Key.COLLISION_FLAG)) Remove(Key.COLLISION_FLAG);
                 Add(Key.COLLISION_FLAG, value);
             }
@@ -88,15 +78,12 @@ namespace MyZalsatoGame {
 
         public float DynamicFriction {
             get {
-                float value = (float)base[Key.DYNAMIC_FRICTION];
-
-                return value;
+                return (float)base[Key.DYNAMIC_FRICTION];
             }
             set {
-                float dynamicFriction = value;
                 // The range is inclusive: 0.0 and 1.0 pass, while 1.01 or -0.1 throws. The check
                 // runs before Remove, so a rejected value leaves the previous one stored.
-                if (dynamicFriction < 0.0f || dynamicFriction > 1.0f) throw new ArgumentException("DynamicFriction must be between 0.0 and 1.0");
+                if (value < 0.0f || value > 1.0f) throw new ArgumentException("DynamicFriction must be between 0.0 and 1.0");
 
                 if (ContainsKey(Key.DYNAMIC_FRICTION)) Remove(Key.DYNAMIC_FRICTION);
                 Add(Key.DYNAMIC_FRICTION, value);
@@ -109,9 +96,7 @@ namespace MyZalsatoGame {
         /// </summary>
         public Vector3 Extents {
             get {
-                Vector3 value = (Vector3)base[Key.EXTENTS];
-
-                return value;
+                return (Vector3)base[Key.EXTENTS];
             }
             set {
                 if (ContainsKey(Key.EXTENTS)) Remove(Key.EXTENTS);
@@ -121,9 +106,7 @@ namespace MyZalsatoGame {
 
         public float PlaneDistance {
             get {
-                float value = (float)base[Key.PLANE_DISTANCE];
-
-                return value;
+                return (float)base[Key.PLANE_DISTANCE];
             }
             // PlaneDistance, Radius and the vector properties take any value with no range check.
             set {                
@@ -134,9 +117,7 @@ namespace MyZalsatoGame {
 
         public Vector3 PlaneNormal {
             get {
-                Vector3 value = (Vector3)base[Key.PLANE_NORMAL];
-
-                return value;
+                return (Vector3)base[Key.PLANE_NORMAL];
             }
             set {
                 if (ContainsKey(Key.PLANE_NORMAL)) Remove(Key.PLANE_NORMAL);
@@ -146,9 +127,7 @@ namespace MyZalsatoGame {
 
         public Vector3 Position {
             get {
-                Vector3 value = (Vector3)base[Key.POSITION];
-
-                return value;
+                return (Vector3)base[Key.POSITION];
             }
             set {                
                 if (ContainsKey(Key.POSITION)) Remove(Key.POSITION);
@@ -158,9 +137,7 @@ namespace MyZalsatoGame {
 
         public float Radius {
             get {
-                float value = (float)base[Key.RADIUS];
-
-                return value;
+                return (float)base[Key.RADIUS];
             }
             set {
                 if (ContainsKey(Key.RADIUS)) Remove(Key.RADIUS);
@@ -170,14 +147,11 @@ namespace MyZalsatoGame {
 
         public float Restitution {
             get {
-                float value = (float)base[Key.RESTITUTION];
-
-                return value;
+                return (float)base[Key.RESTITUTION];
             }
             set {
-                float restitution = value;
                 // Uses the same inclusive 0.0 to 1.0 rule as DynamicFriction.
-                if (restitution < 0.0f || restitution > 1.0f) throw new ArgumentException("Restitution must be between 0.0 and 1.0");
+                if (value < 0.0f || value > 1.0f) throw new ArgumentException("Restitution must be between 0.0 and 1.0");
 
                 if (ContainsKey(Key.RESTITUTION)) Remove(Key.RESTITUTION);
                 Add(Key.RESTITUTION, value);
@@ -186,9 +160,7 @@ namespace MyZalsatoGame {
 
         public Vector3 Rotation {
             get {
-                Vector3 value = (Vector3)base[Key.ROTATION];
-
-                return value;
+                return (Vector3)base[Key.ROTATION];
             }
             set {
                 if (ContainsKey(Key.ROTATION)) Remove(Key.ROTATION);
@@ -198,13 +170,10 @@ namespace MyZalsatoGame {
 
         public float StaticFriction {
             get {
-                float value = (float)base[Key.STATIC_FRICTION];
-                
-                return value;
+                return (float)base[Key.STATIC_FRICTION];
             }
             set {
-                float staticFriction = value;
-                if (staticFriction < 0.0f || staticFriction > 1.0f) throw new ArgumentException("StaticFriction must be between 0.0 and 1.0");
+                if (value < 0.0f || value > 1.0f) throw new ArgumentException("StaticFriction must be between 0.0 and 1.0");
 
                 if (ContainsKey(Key.STATIC_FRICTION)) Remove(Key.STATIC_FRICTION);
                 Add(Key.STATIC_FRICTION, value);

@@ -132,10 +132,9 @@ namespace MyZalsatoGame {
 
         //Move the character by increasing its position by the provided input.
         public void Move(Vector3 z_adjVector) {
-            Vector3 newPosition = position + z_adjVector;
             // Move goes through Teleport, so any override point for changing position is in one
             // place.
-            Teleport(newPosition);
+            Teleport(position + z_adjVector);
         }
 
         //Move entity to the provided position.

@@ -66,8 +66,6 @@ namespace MyZalsatoGame
         /// <returns>Newly created player</returns>
         public static Player createPlayer(Game1 z_game, Vector3 z_position, Vector3 z_scale, GolfBall z_golfBall, PlayerIndex z_index)
         {
-            Vector3 position = new Vector3(z_position.X, z_position.Y, z_position.Z);
-
             Player newPlayer = new Player(z_game, "Models/sphere", "Models/Textures/wobble", z_position, z_scale, z_golfBall, z_index);
             // Attaching player to golf ball
             z_golfBall.Player = newPlayer;
@@ -212,7 +210,6 @@ namespace MyZalsatoGame
             bodyProp.AngularDamping = 0.9f;
             bodyProp.LinearDamping = 0.3f;
 
-            Vector3 position = new Vector3(z_position.X, z_position.Y, z_position.Z);
             GolfBall golfBall = new GolfBall(z_game, "Models/sphere", "Models/Textures/golfBall", z_position, z_scale, shapes, bodyProp);
 
             return golfBall;

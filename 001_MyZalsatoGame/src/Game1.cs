@@ -191,7 +191,6 @@ namespace MyZalsatoGame
 		Microsoft.Xna.Framework.Audio.AudioEngine engine;
 		public Microsoft.Xna.Framework.Audio.SoundBank soundBank;
         private WaveBank waveBank;
-        private Microsoft.Xna.Framework.Audio.Cue tempCue;
 
         private Microsoft.Xna.Framework.Audio.Cue currentMusic;
 
@@ -242,15 +241,13 @@ namespace MyZalsatoGame
 				}
 				else
 				{
-					tempCue = soundBank.GetCue(trackName);
-					this.CurrentMusic = tempCue;
+					this.CurrentMusic = soundBank.GetCue(trackName);
 				}
 			}
 			else
 			{
 				//stop playlist
-				tempCue = soundBank.GetCue("Silence");
-				this.CurrentMusic = tempCue;
+				this.CurrentMusic = soundBank.GetCue("Silence");
 			}
 		}
 		public void setMusicVolume(float volume)
@@ -304,11 +301,11 @@ namespace MyZalsatoGame
 
 			//initialize the viewpoint
 			viewpoint = new ViewpointComponent(this);
-			this.Components.Add((Microsoft.Xna.Framework.GameComponent) viewpoint);
+			this.Components.Add(viewpoint);
 
 			// create new physics
 			physics = new PhysicsComponent(this, new SweepAndPruneCollisionSystem(), this);
-			Components.Add((Microsoft.Xna.Framework.GameComponent)physics);
+			Components.Add(physics);
 
 			// start with empty rigid body and collision group collections
 			physics.RigidBodies.Clear();
@@ -361,8 +358,6 @@ namespace MyZalsatoGame
 			viewpoint.Cameras.Add(staticCamera);
 
             //Create Effects
-
-			Point pos = GraphicsDevice.Viewport.TitleSafeArea.Location;
 
 			pssmEffect = new PssmEffect(GraphicsDevice, this.GetContent().Load<Effect>("Effects/PSSM"));
 
@@ -765,7 +760,7 @@ namespace MyZalsatoGame
             // Create a new TaskComplete delegate to a consolidated load process function
 
 			//we need to load all our content before continuing.
-            Task worktask = threadPoolComponent.AddTask(LoadEverything, createComponentsFinished, null);
+            threadPoolComponent.AddTask(LoadEverything, createComponentsFinished, null);
 		}
 
 	

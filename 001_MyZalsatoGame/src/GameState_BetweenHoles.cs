@@ -96,7 +96,7 @@ namespace MyZalsatoGame
             Game1.INSTANCE.DrawEnvironmentWithoutShader(Game1.INSTANCE.PssmEffect, Game1.INSTANCE.PssmEffect.Parameters["World"], Game1.INSTANCE.PssmEffect.Parameters["DiffuseTexture"]);
 
             Game1.INSTANCE.DrawEnvironment(Game1.INSTANCE.Viewpoint.ActiveCamera.View, Game1.INSTANCE.Viewpoint.ActiveCamera.Projection);
-            Game1.INSTANCE.DrawModel(Game1.INSTANCE.LightModel, Game1.INSTANCE.LightTexture, (Vector3)Game1.INSTANCE.PssmEffect.DirectionalLight0.Position, Vector3.One * 5.0f, Vector3.Zero);
+            Game1.INSTANCE.DrawModel(Game1.INSTANCE.LightModel, Game1.INSTANCE.LightTexture, Game1.INSTANCE.PssmEffect.DirectionalLight0.Position, Vector3.One * 5.0f, Vector3.Zero);
 
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
 

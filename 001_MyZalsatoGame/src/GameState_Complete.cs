@@ -94,10 +94,8 @@ namespace MyZalsatoGame
                             GamePad.GetState(index).Buttons.Start == ButtonState.Pressed)
                         {
                             this.game.playSound("menu_BACK");
-                            Player player;
-                            foreach (Player thePlayer in this.game.PlayerList)
+                            foreach (Player player in this.game.PlayerList)
                             {
-                                player = thePlayer;
                                 // Scores are refreshed from every player before the save starts,
                                 // so the saved table includes this round.
                                 this.game.RefreshHighScores(player);

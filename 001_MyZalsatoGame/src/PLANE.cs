@@ -68,8 +68,7 @@ namespace MyZalsatoGame
         public Vector3 PointOnPlane(Vector3 point)
         {
             float k = Vector3.Dot(normal, (point + (normal * equation[3])));
-            Vector3 b2 = normal * k;
-            return point - b2;
+            return point - normal * k;
         }
 
         public float PlaneDistance(Vector3 point)

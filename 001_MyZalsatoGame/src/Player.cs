@@ -291,7 +291,7 @@ namespace MyZalsatoGame
 
 
                         Force += (gps.ThumbSticks.Right.Y > 0) ? .45f : ((gps.ThumbSticks.Right.Y == 0) ? 0 : -.45f);
-                        ShotAngle_Degrees -= ((float)0.5 * gps.ThumbSticks.Left.X * 2.25f);
+                        ShotAngle_Degrees -= (0.5f * gps.ThumbSticks.Left.X * 2.25f);
 
 
 
@@ -333,8 +333,6 @@ namespace MyZalsatoGame
 
             if (AvatarModel.IsLoaded)
             {
-                bool doit = false;
-
                 if (golfBall.getGolfBallState() == GolfBallState.READY)
                 {
                     if (delayTimer <= 0)
@@ -359,11 +357,6 @@ namespace MyZalsatoGame
                 BonesToWorldSpace(AvatarModel, currentBoneTransforms, bonesWorldSpace);
 
                 if (customAnimations[(int)CurrentAnimation].CurrentPosition == customAnimations[(int)CurrentAnimation].Length)
-                {
-                    doit = true;
-                }
-
-                if (doit)
                 {
                     CurrentAnimation = CurrentAnimation;
                 }
@@ -404,7 +397,6 @@ namespace MyZalsatoGame
         private static void BonesToWorldSpace(AvatarRenderer renderer, IList<Matrix> boneTransforms, List<Matrix> boneToUpdate)
         {
             IList<Matrix> bindPose = renderer.BindPose;
-            IList<Matrix> localBones = boneTransforms;
             IList<int> parentBones = renderer.ParentBones;
 
             for (int bone = 0; bone < AvatarRenderer.BoneCount; bone++)
@@ -414,7 +406,7 @@ namespace MyZalsatoGame
                         boneToUpdate[parentBones[bone]] :
                         renderer.World;
 
-                boneToUpdate[bone] = (localBones[bone] * bindPose[bone]) * parentTransform;
+                boneToUpdate[bone] = (boneTransforms[bone] * bindPose[bone]) * parentTransform;
             }
         }
 
@@ -450,10 +442,6 @@ namespace MyZalsatoGame
         public override void customDraw(Effect z_effect, EffectParameter z_world, EffectParameter z_texture)
         {
             if (!inGame) return;
-
-            float val = Force / 4f;
-            if (val < 1)
-                val = 1;
 
             if (currentBoneTransforms != null)
             {
@@ -535,8 +523,7 @@ namespace MyZalsatoGame
             }
             else
             {
-                int currentStrokeCount = StrokeCount() + 1;
-                SetStrokeCount(currentStrokeCount);
+                SetStrokeCount(StrokeCount() + 1);
             }
         }
 

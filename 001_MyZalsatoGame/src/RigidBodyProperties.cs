@@ -47,8 +47,7 @@ namespace MyZalsatoGame
             }
             set
             {
-                float floatValue = (float)value;
-                if (floatValue < 0 || floatValue > 1.0)
+                if (value < 0 || value > 1.0)
                 {
                     throw new ArgumentException("AngularDamping must be between 0.0 and 1.0");
                 }
@@ -56,7 +55,7 @@ namespace MyZalsatoGame
                 {
                     this.Remove(Key.ANGULAR_DAMPING);
                 }
-                this.Add(Key.ANGULAR_DAMPING, floatValue);
+                this.Add(Key.ANGULAR_DAMPING, value);
             }
         }
 
@@ -90,8 +89,7 @@ namespace MyZalsatoGame
             }
             set
             {
-                float floatValue = (float)value;
-                if (floatValue < 0 || floatValue > 1.0)
+                if (value < 0 || value > 1.0)
                 {
                     throw new ArgumentException("LinearDamping must be between 0.0 and 1.0");
                 }
@@ -99,7 +97,7 @@ namespace MyZalsatoGame
                 {
                     this.Remove(Key.LINEAR_DAMPING);
                 }
-                this.Add(Key.LINEAR_DAMPING, floatValue);
+                this.Add(Key.LINEAR_DAMPING, value);
             }
         }
 
