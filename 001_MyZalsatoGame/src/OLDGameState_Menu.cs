@@ -9,12 +9,12 @@ namespace MyZalsatoGame
     /// </summary>
     public class OLDGameState_Menu : GameState
     {
-        // Change 1 - Defining class to follow singleton paradigm
+        // Defining class to follow singleton paradigm
         private static OLDGameState_Menu instance;
 
         private Texture2D menuOverlay;
 
-        // Change 2 - Creating singleton accessor method for class
+        // Creating singleton accessor method for class
         public static OLDGameState_Menu GetInstance(Game1 game)
         {
             // Lazily created singleton. The game argument is used only on the first call.
