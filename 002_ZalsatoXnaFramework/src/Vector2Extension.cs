@@ -12,30 +12,30 @@ namespace Zalsato.Xna.Framework
         /// </summary>
         public static Vector2 SafeNormalize(Vector2 vector)
         {
-            float length = vector.X * vector.X + vector.Y * vector.Y;
-            if (length == 0)
+            float lengthSquared = vector.X * vector.X + vector.Y * vector.Y;
+            if (lengthSquared == 0)
             {
                 return vector;
             }
 
-            float num = 1f / (float)Math.Sqrt((double)length);
-            vector.X = vector.X * num;
-            vector.Y = vector.Y * num;
+            float inverseLength = 1f / (float)Math.Sqrt(lengthSquared);
+            vector.X = vector.X * inverseLength;
+            vector.Y = vector.Y * inverseLength;
 
            return vector;
         }
 
         public static void SafeNormalize(ref Vector2 vector)
         {
-            float length = vector.X * vector.X + vector.Y * vector.Y;
-            if (length == 0)
+            float lengthSquared = vector.X * vector.X + vector.Y * vector.Y;
+            if (lengthSquared == 0)
             {
                 return;
             }
 
-            float num = 1f / (float)Math.Sqrt((double)length);
-            vector.X = vector.X * num;
-            vector.Y = vector.Y * num;
+            float inverseLength = 1f / (float)Math.Sqrt(lengthSquared);
+            vector.X = vector.X * inverseLength;
+            vector.Y = vector.Y * inverseLength;
         }
         public static bool IsZeroLength(this Vector2 vector)
         {

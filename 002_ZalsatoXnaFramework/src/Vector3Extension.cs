@@ -11,16 +11,16 @@ namespace Zalsato.Xna.Framework
         /// </summary>
         public static void SafeNormalize(ref this Vector3 vector)
         {
-            float length = vector.X * vector.X + vector.Y * vector.Y + vector.Z * vector.Z;
-            if (length == 0)
+            float lengthSquared = vector.X * vector.X + vector.Y * vector.Y + vector.Z * vector.Z;
+            if (lengthSquared == 0)
             {
                 return;
             }
 
-            float num = 1f / (float)Math.Sqrt((double)length);
-            vector.X = vector.X * num;
-            vector.Y = vector.Y * num;
-            vector.Z = vector.Z * num;
+            float inverseLength = 1f / (float)Math.Sqrt(lengthSquared);
+            vector.X = vector.X * inverseLength;
+            vector.Y = vector.Y * inverseLength;
+            vector.Z = vector.Z * inverseLength;
         }
 
         public static bool IsZeroLength(this Vector3 vector)

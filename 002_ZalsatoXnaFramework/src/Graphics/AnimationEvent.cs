@@ -63,20 +63,20 @@ namespace Zalsato.Xna.Framework.Graphics
         public static bool operator == (AnimationEvent a, AnimationEvent b)
         {
             // The casts to object avoid calling this operator recursively.
-            bool an = (object)a == null;
-            bool bn = (object)b == null;
-            if (an || bn)
-                return an == bn;
+            bool aIsNull = (object)a == null;
+            bool bIsNull = (object)b == null;
+            if (aIsNull || bIsNull)
+                return aIsNull == bIsNull;
             return a.Equals(b);
         }
 
         public static bool operator != (AnimationEvent a, AnimationEvent b)
         {
-            bool an = (object)a == null;
-            bool bn = (object)b == null;
+            bool aIsNull = (object)a == null;
+            bool bIsNull = (object)b == null;
             // Both null gives false; exactly one null gives true.
-            if (an || bn)
-                return an == !bn;
+            if (aIsNull || bIsNull)
+                return aIsNull == !bIsNull;
             return (a.Time != b.Time) || (a.State != b.State);
         }
 

@@ -131,13 +131,13 @@ namespace Zalsato.Xna.Framework.Graphics
 
             // Clamped to the last frame index so that time at the full duration cannot index past
             // the end. For example, 2.5 s at 10 fps gives 25, capped at Count-1.
-            float time_ = Math.Min( (float)time.TotalSeconds * animation.FrameRate, (float)( animation.Frames.Count - 1 ) );
-            frame = (int)Math.Floor( time_ );
+            float framePosition = Math.Min( (float)time.TotalSeconds * animation.FrameRate, (float)( animation.Frames.Count - 1 ) );
+            frame = (int)Math.Floor( framePosition );
             animation.CopyAbsoluteBoneTransformsTo( model, Transforms, frame );
 
             if ( Interpolate )
             {
-                float intra = time_ - frame;
+                float intra = framePosition - frame;
                 if ( intra != 0.0f )
                 {
                     // Frame f blends toward f + 1 in either direction, weighted by the fractional

@@ -370,7 +370,7 @@ namespace Zalsato.Xna.Framework.Graphics
             #endregion Methods
         }
 
-        public class InstancedDatePropertyCollection : KeyedCollection<String, InstancedDataProperty>
+        public class InstancedDataPropertyCollection : KeyedCollection<String, InstancedDataProperty>
         {
             #region Constructors
 
@@ -378,7 +378,7 @@ namespace Zalsato.Xna.Framework.Graphics
             /// Property names are compared ordinally and ignore case, so "World" and "world" refer
             /// to the same property.
             /// </summary>
-            internal InstancedDatePropertyCollection()
+            internal InstancedDataPropertyCollection()
                 : base(StringComparer.OrdinalIgnoreCase)
             { }
 
@@ -405,7 +405,7 @@ namespace Zalsato.Xna.Framework.Graphics
 
         #region Fields
 
-        private InstancedDatePropertyCollection properties = new InstancedDatePropertyCollection();
+        private InstancedDataPropertyCollection properties = new InstancedDataPropertyCollection();
         private Int32 size;
 
         #endregion Fields
@@ -477,7 +477,7 @@ namespace Zalsato.Xna.Framework.Graphics
             return property;
         }
 
-        internal InstancedDatePropertyCollection Properties
+        internal InstancedDataPropertyCollection Properties
         {
             get { return properties; }
         }

@@ -77,11 +77,11 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
 
             // Dividing by the length turns the depth into world units, so depths from different
             // axes can be compared with each other and with the tolerance.
-            float length = 1.0f / (float)System.Math.Sqrt(axisLengthSquared);
-            axis.X *= length;
-            axis.Y *= length;
-            axis.Z *= length;
-            depth *= length;
+            float inverseLength = 1.0f / (float)System.Math.Sqrt(axisLengthSquared);
+            axis.X *= inverseLength;
+            axis.Y *= inverseLength;
+            axis.Z *= inverseLength;
+            depth *= inverseLength;
 
             if (depth < -(collisionTolerance + 0.000001f))
             {
@@ -537,10 +537,10 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors
                     edgePoint0.Y = edgePoint0.Y + box0Axis.Y * dist;
                     edgePoint0.Z = edgePoint0.Z + box0Axis.Z * dist;
                     // The contact is placed halfway through the overlap, between the two surfaces.
-                    float contatPointOffset = depth * 0.5f;
-                    contactPoint.X = edgePoint0.X + normal0.X * contatPointOffset;
-                    contactPoint.Y = edgePoint0.Y + normal0.Y * contatPointOffset;
-                    contactPoint.Z = edgePoint0.Z + normal0.Z * contatPointOffset;
+                    float contactPointOffset = depth * 0.5f;
+                    contactPoint.X = edgePoint0.X + normal0.X * contactPointOffset;
+                    contactPoint.Y = edgePoint0.Y + normal0.Y * contactPointOffset;
+                    contactPoint.Z = edgePoint0.Z + normal0.Z * contactPointOffset;
                 }
 
                 CollisionPoint collisionPoint = CollisionPoint.Retrieve();

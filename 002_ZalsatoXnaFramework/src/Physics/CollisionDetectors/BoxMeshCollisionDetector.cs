@@ -30,11 +30,11 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors {
                 // Box centre in mesh-local space, used only for the plane distance test against
                 // triangle normals, which are in mesh space.
                 Vector3.Transform(ref box.Position, ref mesh.inverseTransform, out position);
-                Matrix tempMatrix = Matrix.Transpose(mesh.Orientation);
+                Matrix inverseOrientation = Matrix.Transpose(mesh.Orientation);
                 // Transpose of the mesh orientation is its inverse when it is a pure rotation, so
                 // the box is moved into mesh space without scale.
-                transformedBox.Position = Vector3.TransformNormal(box.Position - mesh.Position, tempMatrix);
-                transformedBox.Orientation = box.Orientation * tempMatrix;
+                transformedBox.Position = Vector3.TransformNormal(box.Position - mesh.Position, inverseOrientation);
+                transformedBox.Orientation = box.Orientation * inverseOrientation;
                 transformedBox.Extents = box.Extents;
                 // Corners and cached values must be rebuilt after changing position and
                 // orientation, or the edge tests later use stale corners.
@@ -56,29 +56,29 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors {
                         float minDepth = float.MaxValue;
                         int bestAxis = -1;
                         Vector3 axis = Vector3.Zero;
-                        Vector3 bestAxis2 = Vector3.Zero;
-                        float tempDepth;
+                        Vector3 bestAxisDirection = Vector3.Zero;
+                        float axisDepth;
                         // First three candidate axes are the box face normals; any one that
                         // separates rules out the whole triangle.
                         for (int a = 0; a < 3; a++) {
                             MatrixExtension.GetAxis(ref transformedBox.Orientation, (MatrixAxis)a, out axis);
-                            if (GetPenetrationDepth(transformedBox, ref triangleEx, ref axis, context.Tolerance, out tempDepth)) {
+                            if (GetPenetrationDepth(transformedBox, ref triangleEx, ref axis, context.Tolerance, out axisDepth)) {
                                 skipCurrentTriangle = true;
                                 break;
                             }
-                            else if (tempDepth < minDepth) {
-                                bestAxis2 = axis;
-                                minDepth = tempDepth;
+                            else if (axisDepth < minDepth) {
+                                bestAxisDirection = axis;
+                                minDepth = axisDepth;
                                 bestAxis = a;
                             }
                         }
                         // Fourth candidate is the triangle face normal; bestAxis 3 marks it.
-                        if (skipCurrentTriangle || GetPenetrationDepth(transformedBox, ref triangleEx, ref triangle.Normal, context.Tolerance, out tempDepth)) {
+                        if (skipCurrentTriangle || GetPenetrationDepth(transformedBox, ref triangleEx, ref triangle.Normal, context.Tolerance, out axisDepth)) {
                             continue;
                         }
-                        else if (tempDepth < minDepth) {
-                            bestAxis2 = triangle.Normal;
-                            minDepth = tempDepth;
+                        else if (axisDepth < minDepth) {
+                            bestAxisDirection = triangle.Normal;
+                            minDepth = axisDepth;
                             bestAxis = 3;
                         }
                         // Nine edge-cross-edge axes, box axis a crossed with triangle edge b,
@@ -111,13 +111,13 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors {
                                 axis.X = axis0.Y * axis1.Z - axis0.Z * axis1.Y;
                                 axis.Y = axis0.Z * axis1.X - axis0.X * axis1.Z;
                                 axis.Z = axis0.X * axis1.Y - axis0.Y * axis1.X;
-                                if (GetPenetrationDepth(transformedBox, ref triangleEx, ref axis, context.Tolerance, out tempDepth)) {
+                                if (GetPenetrationDepth(transformedBox, ref triangleEx, ref axis, context.Tolerance, out axisDepth)) {
                                     skipCurrentTriangle = true;
                                     break;
                                 }
-                                else if (tempDepth < minDepth) {
-                                    bestAxis2 = axis;
-                                    minDepth = tempDepth;
+                                else if (axisDepth < minDepth) {
+                                    bestAxisDirection = axis;
+                                    minDepth = axisDepth;
                                     bestAxis = 4 + a * 3 + b;
                                 }
                             }
@@ -131,18 +131,18 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors {
                         // The best axis found is replaced by the triangle normal, so the reported
                         // normal is always the face normal; only minDepth is kept from the axis
                         // search.
-                        bestAxis2 = triangle.Normal;
+                        bestAxisDirection = triangle.Normal;
                         GetIntersectionPoints(transformedBox, triangle, ref triangleEx);
                         // Only triangles that produced at least one point add to the normal and
                         // depth. Points are checked on the whole list, so points from earlier
                         // triangles also count.
                         if (intersectionPoints.Count > 0) {
                             depth = System.Math.Min(depth, minDepth);
-                            normal.X += bestAxis2.X;
-                            normal.Y += bestAxis2.Y;
+                            normal.X += bestAxisDirection.X;
+                            normal.Y += bestAxisDirection.Y;
                             // Normals are added unnormalised and summed over triangles; the total
                             // is normalised once at the end.
-                            normal.Z += bestAxis2.Z;
+                            normal.Z += bestAxisDirection.Z;
                         }
                     }
                 }
@@ -151,15 +151,15 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors {
                     Vector3 intersectionPoint = intersectionPoints[i];
                     // Mesh-local point back to world space by the full affine mesh transform,
                     // translation row included.
-                    float tempX = intersectionPoint.X * mesh.transform.M11 + intersectionPoint.Y * mesh.transform.M21 + intersectionPoint.Z * mesh.transform.M31 + mesh.transform.M41;
-                    float tempY = intersectionPoint.X * mesh.transform.M12 + intersectionPoint.Y * mesh.transform.M22 + intersectionPoint.Z * mesh.transform.M32 + mesh.transform.M42;
-                    float tempZ = intersectionPoint.X * mesh.transform.M13 + intersectionPoint.Y * mesh.transform.M23 + intersectionPoint.Z * mesh.transform.M33 + mesh.transform.M43;
-                    point.RelativePosition0.X = tempX - shape0.CollisionGroup.Position.X;
-                    point.RelativePosition0.Y = tempY - shape0.CollisionGroup.Position.Y;
-                    point.RelativePosition0.Z = tempZ - shape0.CollisionGroup.Position.Z;
-                    point.RelativePosition1.X = tempX - shape1.CollisionGroup.Position.X;
-                    point.RelativePosition1.Y = tempY - shape1.CollisionGroup.Position.Y;
-                    point.RelativePosition1.Z = tempZ - shape1.CollisionGroup.Position.Z;
+                    float worldX = intersectionPoint.X * mesh.transform.M11 + intersectionPoint.Y * mesh.transform.M21 + intersectionPoint.Z * mesh.transform.M31 + mesh.transform.M41;
+                    float worldY = intersectionPoint.X * mesh.transform.M12 + intersectionPoint.Y * mesh.transform.M22 + intersectionPoint.Z * mesh.transform.M32 + mesh.transform.M42;
+                    float worldZ = intersectionPoint.X * mesh.transform.M13 + intersectionPoint.Y * mesh.transform.M23 + intersectionPoint.Z * mesh.transform.M33 + mesh.transform.M43;
+                    point.RelativePosition0.X = worldX - shape0.CollisionGroup.Position.X;
+                    point.RelativePosition0.Y = worldY - shape0.CollisionGroup.Position.Y;
+                    point.RelativePosition0.Z = worldZ - shape0.CollisionGroup.Position.Z;
+                    point.RelativePosition1.X = worldX - shape1.CollisionGroup.Position.X;
+                    point.RelativePosition1.Y = worldY - shape1.CollisionGroup.Position.Y;
+                    point.RelativePosition1.Z = worldZ - shape1.CollisionGroup.Position.Z;
                     // Divided by the count of candidate triangles, not the count of contributing
                     // ones; e.g. depth 0.3 over 3 triangles gives 0.1 per point.
                     point.Depth = depth / triangles.Count;
@@ -167,12 +167,12 @@ namespace Zalsato.Xna.Framework.Physics.CollisionDetectors {
                 }
                 if (collisionPoints.Count > 0) {
                     // Rotation part only, with no translation, because the normal is a direction.
-                    float tempX = normal.X * mesh.transform.M11 + normal.Y * mesh.transform.M21 + normal.Z * mesh.transform.M31;
-                    float tempY = normal.X * mesh.transform.M12 + normal.Y * mesh.transform.M22 + normal.Z * mesh.transform.M32;
-                    float tempZ = normal.X * mesh.transform.M13 + normal.Y * mesh.transform.M23 + normal.Z * mesh.transform.M33;
-                    normal.X = tempX;
-                    normal.Y = tempY;
-                    normal.Z = tempZ;
+                    float worldX = normal.X * mesh.transform.M11 + normal.Y * mesh.transform.M21 + normal.Z * mesh.transform.M31;
+                    float worldY = normal.X * mesh.transform.M12 + normal.Y * mesh.transform.M22 + normal.Z * mesh.transform.M32;
+                    float worldZ = normal.X * mesh.transform.M13 + normal.Y * mesh.transform.M23 + normal.Z * mesh.transform.M33;
+                    normal.X = worldX;
+                    normal.Y = worldY;
+                    normal.Z = worldZ;
                     // Sums from opposite-facing triangles can cancel toward zero, hence the safe
                     // normalise.
                     Vector3Extension.SafeNormalize(ref normal);

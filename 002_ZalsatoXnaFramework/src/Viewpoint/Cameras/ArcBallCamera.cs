@@ -31,7 +31,7 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
         /// <summary>
         /// Gets or sets the minimum distance that the camera can stay from the target. Defaults to 50.
         /// </summary>
-        public float MinimmDistance = 50;
+        public float MinimumDistance = 50;
 
         /// <summary>
         /// Gets or sets the maximum distance that the camera can stay from the target. Defaults to 200.
@@ -135,7 +135,7 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
 
             // Clamped after triggers and keys are combined. The right trigger zooms out and the
             // left trigger zooms in.
-            distance = MathHelper.Clamp(distance, MinimmDistance, MaximumDistance);
+            distance = MathHelper.Clamp(distance, MinimumDistance, MaximumDistance);
 
             // Must be rebuilt before Position, which reads its third row.
             Matrix.CreateFromYawPitchRoll(yaw, pitch, roll, out Orientation);

@@ -56,7 +56,7 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
 
             // 40 units per second. At 60 frames per second the elapsed time is about 0.0167 s, so
             // one frame moves about 0.67 units.
-            float moveSpeed = (float)(elapsedTime * 40);
+            float moveSpeed = elapsedTime * 40;
 
             float forward = 0;
             if (shouldUseStick)
@@ -73,18 +73,18 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
             {
                 forward += moveSpeed;
             }
-            float left = 0;
+            float right = 0;
             if (shouldUseStick)
             {
-                left = InputService.GetGamePadLeftThumbStick((int)PlayerIndex.One).X * moveSpeed;
+                right = InputService.GetGamePadLeftThumbStick((int)PlayerIndex.One).X * moveSpeed;
             }
             if (inputService.IsKeyDown(Keys.A))
             {
-                left -= moveSpeed;
+                right -= moveSpeed;
             }
             if (inputService.IsKeyDown(Keys.D))
             {
-                left += moveSpeed;
+                right += moveSpeed;
             }
 
             float up = 0;
@@ -105,9 +105,9 @@ namespace Zalsato.Xna.Framework.Viewpoint.Cameras
             
             // Forward and back follow the third orientation row and sideways follows the first.
             // Vertical motion is applied on world Y, so it ignores pitch.
-            Position.X += (Orientation.M31 * forward) + (Orientation.M11 * left);
-            Position.Y += (Orientation.M32 * forward) + (Orientation.M12 * left);
-            Position.Z += (Orientation.M33 * forward) + (Orientation.M13 * left);
+            Position.X += (Orientation.M31 * forward) + (Orientation.M11 * right);
+            Position.Y += (Orientation.M32 * forward) + (Orientation.M12 * right);
+            Position.Z += (Orientation.M33 * forward) + (Orientation.M13 * right);
             Position.Y += up;
 
             base.Update(gameTime);
