@@ -165,7 +165,7 @@ namespace Zalsato.Xna.Framework.Physics
         {
             // The value is stored as float seconds, so it round-trips through TimeSpan with float
             // precision.
-            get { return TimeSpan.FromSeconds((double)this.targetStepTime); }
+            get { return TimeSpan.FromSeconds(this.targetStepTime); }
             set { this.targetStepTime = (float)value.TotalSeconds; }
         }
 
@@ -177,7 +177,7 @@ namespace Zalsato.Xna.Framework.Physics
         /// </summary>
         public TimeSpan MaximumStepTime
         {
-            get { return TimeSpan.FromSeconds((double)this.maximumStepTime); }
+            get { return TimeSpan.FromSeconds(this.maximumStepTime); }
             set { this.maximumStepTime = (float)value.TotalSeconds; }
         }
 
